@@ -4,10 +4,8 @@ using System;
 using UnityEngine.UI;
 using System.IO;
 using System.Text;
-using AndroidBluetoothPrinter;
 using TMPro;
 using System.Linq;
-using UGUIPrintPreview;
 using SQLite4Unity3d;
 
 /// <summary>

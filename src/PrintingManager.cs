@@ -79,7 +79,7 @@ public class PrintingManager : MonoBehaviour
             Paragraph n1 = new Paragraph("\n");
             n1.Alignment = Element.ALIGN_CENTER;
             document.Add(n1);
-            Font fonttoUse = new Font(bfHelvetica, 11f, Font.NORMAL, BaseColor.BLACK);
+            Font fonttoUse = new Font(bfHelvetica, 11f, Font.NORMAL, BaseColor.Black);
 
             Paragraph p = new Paragraph();
             // A VerticalPositionMark chunk placed between two chunks pushes the text after it to
@@ -242,7 +242,7 @@ public class PrintingManager : MonoBehaviour
             Paragraph n1 = new Paragraph("\n");
             n1.Alignment = Element.ALIGN_CENTER;
             document.Add(n1);
-            Font fonttoUse = new Font(bfHelvetica, 11f, Font.NORMAL, BaseColor.BLACK);
+            Font fonttoUse = new Font(bfHelvetica, 11f, Font.NORMAL, BaseColor.Black);
             // The table only receives header cells, so it renders one header row. The item rows
             // below are paragraphs, not table rows.
             PdfPTable table = new PdfPTable(4);
@@ -458,7 +458,7 @@ public class PrintingManager : MonoBehaviour
 
             // Total
             Font fonttoUse = new Font(BaseFont.CreateFont(BaseFont.HELVETICA_BOLD, BaseFont.CP1252, false),
-                            10f, Font.NORMAL, BaseColor.BLACK);
+                            10f, Font.NORMAL, BaseColor.Black);
             Paragraph p3 = new Paragraph();
             Chunk c3 = new Chunk(new VerticalPositionMark());
             var phrase3 = new Phrase();

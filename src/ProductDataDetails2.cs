@@ -1,7 +1,6 @@
 using UnityEngine;
 using SQLite4Unity3d;
 using System.Xml.Schema;
-using static AdminMasterScript;
 using System;
 using TMPro;
 using static UnityEngine.Networking.UnityWebRequest;

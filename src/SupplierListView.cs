@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using EasyUI.Toast;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;

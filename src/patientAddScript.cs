@@ -12,7 +12,6 @@ using UnityEngine.SceneManagement;
 using SQLite4Unity3d; // For the free SQLite plugin
 
 
-using SmartPrinter;
 
 using UnityEngine.Events;
 using System.Text;
