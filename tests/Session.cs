@@ -1,0 +1,41 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// The engine stand-in is one per process, so the tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// A start of the program in a fresh folder, driven by the start's own commands.
+/// </summary>
+public sealed class Session : IDisposable
+{
+    public readonly string Dir = Path.Combine(Path.GetTempPath(), "pharmacy-test-" + Guid.NewGuid().ToString("N"));
+    public readonly List<Exception> Errors = new List<Exception>();
+    public readonly Player Player;
+
+    /// <summary>prepare runs after the folders exist and before the first scene: the test's own starting state.</summary>
+    public Session(Action prepare = null)
+    {
+        Player = new Player(Dir);
+        Engine.ExceptionHandler = Errors.Add;
+        prepare?.Invoke();
+        Player.Start();
+    }
+
+    public string Data => Application.dataPath;
+    public string Persistent => Application.persistentDataPath;
+
+    public string Do(string command) => Player.Execute(command);
+
+    public string[] Rows(string target) =>
+        (Do("rows " + target) ?? "").Split(Environment.NewLine, StringSplitOptions.RemoveEmptyEntries);
+
+    public void Dispose()
+    {
+        Engine.ExceptionHandler = null;
+        try { Directory.Delete(Dir, true); } catch (IOException) { }
+    }
+}
