@@ -14,10 +14,13 @@ public sealed class Session : IDisposable
 {
     public readonly string Dir = Path.Combine(Path.GetTempPath(), "pharmacy-test-" + Guid.NewGuid().ToString("N"));
     public readonly List<Exception> Errors = new List<Exception>();
-    public readonly Player Player;
+    public Player Player { get; private set; }
 
     /// <summary>prepare runs after the folders exist and before the first scene: the test's own starting state.</summary>
-    public Session(Action prepare = null)
+    public Session(Action prepare = null) => Restart(prepare);
+
+    /// <summary>Ends this run and starts the program again on the same folder.</summary>
+    public void Restart(Action prepare = null)
     {
         Player = new Player(Dir);
         Engine.ExceptionHandler = Errors.Add;
@@ -25,7 +28,15 @@ public sealed class Session : IDisposable
         Player.Start();
     }
 
+    /// <summary>The login button: scene 1, the main scene.</summary>
+    public Session Login()
+    {
+        Do("click login.loginBut");
+        return this;
+    }
+
     public string Data => Application.dataPath;
+    public string Log => File.ReadAllText(Path.Combine(Persistent, "Player.log"));
     public string Persistent => Application.persistentDataPath;
 
     public string Do(string command) => Player.Execute(command);
