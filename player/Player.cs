@@ -94,7 +94,8 @@ public class Player
             Wire(script);
     }
 
-    // Every public or [SerializeField] field the scene file would fill and that is still empty.
+    // Every public or [SerializeField] field the scene file would fill and that is still empty. A
+    // list's content (a field named ...Content) starts with no rows.
     static void Wire(MonoBehaviour script)
     {
         for (Type t = script.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
@@ -104,7 +105,7 @@ public class Player
                     continue;
                 object value = field.GetValue(script);
                 if (field.FieldType == typeof(GameObject) && (GameObject)value == null)
-                    field.SetValue(script, Element(field.Name));
+                    field.SetValue(script, field.Name.EndsWith("Content") ? new GameObject(field.Name) : Element(field.Name));
                 else if (typeof(Component).IsAssignableFrom(field.FieldType) && (Component)value == null)
                     field.SetValue(script, new GameObject(field.Name).AddComponent(field.FieldType));
                 else if (value is List<GameObject> list && list.Count == 0)
@@ -192,6 +193,9 @@ public class Player
     static MonoBehaviour Script(string name) =>
         scripts.FirstOrDefault(b => b != null && b.GetType().Name == name)
         ?? throw new ArgumentException("no script " + name + " in this scene");
+
+    /// <summary>What TARGET names: a field's value, a list element or a child.</summary>
+    public static object Resolve(string target) => Resolve(target, out _);
 
     // Script.field[/index...]: the field's value, then a list element or child by each index.
     static object Resolve(string target, out bool indexed)
