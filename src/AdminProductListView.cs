@@ -533,13 +533,14 @@ public class AdminProductListView : MonoBehaviour
         productdelx = x;
     }
     /// <summary>
-    /// Deletes by the id of the remembered entry, then rebuilds for the current filter. The rebuild
-    /// iterates Supplier_Details1, which is not reloaded from the database here.
+    /// Deletes by the id of the remembered entry, reloads Supplier_Details1 from the database and
+    /// rebuilds for the current filter.
     /// </summary>
     public void DeleteOkBut()
     {
         int id = Supplier_Details1[productdelx].id;
         MarkSupplierAsDelete(id);
+        Supplier_Details1 = FetchSuppliersMedicine();
         DropdownItemSelected(Meddropdown);
         deletealertView.SetActive(false);
     }
