@@ -231,11 +231,11 @@ public class PrintingManager : MonoBehaviour
             head1.Alignment = Element.ALIGN_CENTER;
             document.Add(head1);
 
-            Paragraph head2 = new Paragraph(PlayerPrefs.GetString("ClinicDlnumber"), f1);
+            Paragraph head2 = new Paragraph(PlayerPrefs.GetString("ClinicDLNum"), f1);
             head2.Alignment = Element.ALIGN_CENTER;
             // The licence-number line is skipped when the preference is empty or unset, because
             // GetString returns an empty string for a missing key.
-            if (PlayerPrefs.GetString("ClinicDlnumber") != "")
+            if (PlayerPrefs.GetString("ClinicDLNum") != "")
             {
                 document.Add(head2);
             }
@@ -383,9 +383,9 @@ public class PrintingManager : MonoBehaviour
             head1.Alignment = Element.ALIGN_CENTER;
             document.Add(head1);
 
-            Paragraph head2 = new Paragraph(PlayerPrefs.GetString("ClinicDlnumber"), f1);
+            Paragraph head2 = new Paragraph(PlayerPrefs.GetString("ClinicDLNum"), f1);
             head2.Alignment = Element.ALIGN_CENTER;
-            if (PlayerPrefs.GetString("ClinicDlnumber") != "")
+            if (PlayerPrefs.GetString("ClinicDLNum") != "")
             {
                 document.Add(head2);
             }
@@ -643,9 +643,9 @@ public class PrintingManager : MonoBehaviour
             document.Add(head1);
 
 
-            Paragraph head2 = new Paragraph(PlayerPrefs.GetString("ClinicDlnumber"), f1);
+            Paragraph head2 = new Paragraph(PlayerPrefs.GetString("ClinicDLNum"), f1);
             head2.Alignment = Element.ALIGN_CENTER;
-            if (PlayerPrefs.GetString("ClinicDlnumber") != "")
+            if (PlayerPrefs.GetString("ClinicDLNum") != "")
             {
                 document.Add(head2);
             }
@@ -757,9 +757,9 @@ public class PrintingManager : MonoBehaviour
             document.Add(head1);
 
 
-            Paragraph head2 = new Paragraph(PlayerPrefs.GetString("ClinicDlnumber"), f1);
+            Paragraph head2 = new Paragraph(PlayerPrefs.GetString("ClinicDLNum"), f1);
             head2.Alignment = Element.ALIGN_CENTER;
-            if (PlayerPrefs.GetString("ClinicDlnumber") != "")
+            if (PlayerPrefs.GetString("ClinicDLNum") != "")
             {
                 document.Add(head2);
             }
@@ -909,7 +909,9 @@ public class PrintingManager : MonoBehaviour
             // off, Start would try to run the PDF as a program.
             p.StartInfo.UseShellExecute = true;
             p.StartInfo.FileName = path;
-            p.StartInfo.Verb = act1;
+            // Only Windows has shell verbs; elsewhere .NET refuses any but "open" and hands the
+            // file to xdg-open, which opens it in the PDF handler to print from.
+            p.StartInfo.Verb = Environment.OSVersion.Platform == PlatformID.Win32NT ? act1 : "";
             // Start returns without waiting. Disposing the Process only releases the handle and
             // leaves the viewer or printer job running.
             p.Start();

@@ -50,7 +50,7 @@ namespace SmartDLL
             {
                 print.StartInfo.UseShellExecute = true;
                 print.StartInfo.FileName = path;
-                print.StartInfo.Verb = "Print";
+                print.StartInfo.Verb = Environment.OSVersion.Platform == PlatformID.Win32NT ? "Print" : "";
                 print.Start();
             }
         }
