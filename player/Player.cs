@@ -115,7 +115,7 @@ public class Player
             }
     }
 
-    // A generic element: 26 children, each with 2 children, each of those with 1 more, every one
+    // A generic element: 26 children, each with 4 children, each of those with 1 more, every one
     // with a TMP_Text, TMP_InputField, Image and Button; enough for every child index the scripts read.
     static GameObject Element(string name, int depth = 0)
     {
@@ -127,7 +127,7 @@ public class Player
             element.AddComponent<Image>();
             element.AddComponent<Button>();
         }
-        int children = depth == 0 ? 26 : depth == 1 ? 2 : depth == 2 ? 1 : 0;
+        int children = depth == 0 ? 26 : depth == 1 ? 4 : depth == 2 ? 1 : 0;
         for (int i = 0; i < children; i++)
             Element(i.ToString(), depth + 1).transform.parent = element.transform;
         return element;
