@@ -833,12 +833,12 @@ public class patientAddScript : MonoBehaviour
         Debug.Log("Cache issue :" + BillAddObj.Count.ToString() + " ProductNumber :" + SupplierArrayNumber_Add.Count.ToString());
 
         total_ratef = 0.0f;
-        // BillEdited is never reset inside the loop. Once one row is edited, that row and every
-        // later row are stored as "YES" in BillEditedArray.
-        BillEdited = "NO";
         TotaltaxBill = 0.0f;
         for (int i = 0; i < SupplierArrayNumber_Add.Count; i++)
         {
+            // Reset for every row, so only the rows whose amount was edited are stored as "YES" in
+            // BillEditedArray.
+            BillEdited = "NO";
             AddbillsDefault = Instantiate(AddbillItem, AddbillContent.transform, false);
             AddbillsDefault.transform.localScale = new Vector3(1f, 1f, 1f);
             AddbillsDefault.transform.GetChild(0).GetChild(0).GetComponentInChildren<TMP_Text>().text = (i + 1).ToString();
@@ -948,20 +948,19 @@ public class patientAddScript : MonoBehaviour
 
         // An edit recorded for the deleted row is dropped along with it. Edits are keyed by row
         // index, and rows after d shift down by one once it is removed.
-        for (int i = 0; i < EditedValuesIndex.Count; i++)
+        for (int i = EditedValuesIndex.Count - 1; i >= 0; i--)
         {
             if (d == EditedValuesIndex[i])
             {
 
                 EditedValuesIndex.RemoveAt(i);
                 EditedValues.RemoveAt(i);
-                if (EditedValuesIndex.Count != 0)
-                {
-                    EditedValuesIndex[i] = EditedValuesIndex[i] - 1;
-                    Debug.Log("Index :" + EditedValuesIndex[i].ToString());
-                    Debug.Log("Index1 :" + EditedValues[i]);
-                }
-
+            }
+            else if (EditedValuesIndex[i] > d)
+            {
+                EditedValuesIndex[i] = EditedValuesIndex[i] - 1;
+                Debug.Log("Index :" + EditedValuesIndex[i].ToString());
+                Debug.Log("Index1 :" + EditedValues[i]);
             }
 
         }
