@@ -121,12 +121,12 @@ public class MainSceneTests
     }
 
     [Fact]
-    public void UploadSendsBothDatabasesToTheServer()
+    public async System.Threading.Tasks.Task UploadSendsBothDatabasesToTheServer()
     {
         using var s = new Session().Login();
         string storage = Path.Combine(s.Dir, "server");
         WebApplication server = UploadServer.Build(new[] { "--urls", "http://127.0.0.1:0", "--Storage", storage });
-        server.StartAsync().Wait();
+        await server.StartAsync();
         try
         {
             s.Do("set AppController.serverUrl " + server.Urls.First() + "/upload.php");
@@ -140,7 +140,7 @@ public class MainSceneTests
         }
         finally
         {
-            server.StopAsync().Wait();
+            await server.StopAsync();
         }
     }
 
