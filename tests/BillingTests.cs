@@ -7,15 +7,16 @@ using Xunit;
 public class BillingTests
 {
     /// <summary>
-    /// Stock bought through the purchase view (Dolo 3 a tablet with 12% tax, Crocin 2 with 5%, both
-    /// paracetamol; Azee 10; an expired paracetamol), then the billing view open.
+    /// Stock bought through the purchase view (Dolo sold at 3 a tablet, bought at 2, 12% tax; Crocin
+    /// at 2, bought at 1, 5%, both paracetamol; Azee at 10, bought at 5; an expired paracetamol),
+    /// then the billing view open.
     /// </summary>
     internal static Session AtBilling(Action prepare = null)
     {
         Session s = PurchaseTests.AtPurchaseView(prepare);
-        StockTests.Purchase(s, "Dolo 650", 10, 1000, 30, "DB1", "2027-12-31", "12", "Paracetamol");
-        StockTests.Purchase(s, "Crocin", 5, 250, 20, "CB1", "2027-06-30", "5", "Paracetamol");
-        StockTests.Purchase(s, "Azee", 2, 400, 100, "AB1", "2027-09-30", "12", "Azithromycin");
+        StockTests.Purchase(s, "Dolo 650", 10, 200, 30, "DB1", "2027-12-31", "12", "Paracetamol");
+        StockTests.Purchase(s, "Crocin", 5, 50, 20, "CB1", "2027-06-30", "5", "Paracetamol");
+        StockTests.Purchase(s, "Azee", 2, 100, 100, "AB1", "2027-09-30", "12", "Azithromycin");
         StockTests.Purchase(s, "Calpol", 1, 50, 10, "OLD", StockTests.Day(-5), "0", "Paracetamol");
         s.Do("click productAddView.save");
         s.Do("click AppController.patientaddviewbut");
@@ -109,7 +110,7 @@ public class BillingTests
             var lines = patients.Query<Patient_Med_Details2>("SELECT * FROM Medicines WHERE BillId = ?", bill.BillId);
             Assert.Equal(("asha", "P1", "555", DateTime.Now.ToString("yyyyMMdd")), (patient.Name, patient.PatientNo, patient.PhoneNo, patient.AddedDate));
             Assert.Equal((patient.PatientId, "1", DateTime.Now.ToString("yyyy-MM-dd"), 35f, "Cash"), (bill.PatientId, bill.BillNo, bill.BillDate, bill.TotalAmount, bill.PaymentType));
-            Assert.Equal(new[] { "Dolo 650 10 25 YES Medline 3 10", "Crocin 5 10 NO Medline 2 5" },
+            Assert.Equal(new[] { "Dolo 650 10 25 YES Medline 3 2", "Crocin 5 10 NO Medline 2 1" },
                 lines.Select(l => $"{l.MedicineName} {l.Quantity} {l.Amount} {l.EditedOrNot} {l.SupplierName} {l.TabletSellPrice} {l.TabletBuyPrice}"));
         }
         using (var supplier = Db(s, "supplier.db"))
