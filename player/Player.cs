@@ -92,6 +92,11 @@ public class Player
         }
         foreach (MonoBehaviour script in scripts)
             Wire(script);
+        if (index == 2)
+        {
+            var example = (Example)scripts[1];
+            example.dropDownText0 = example.AgedropDown.captionText;
+        }
     }
 
     // Every public or [SerializeField] field the scene file would fill and that is still empty. A
@@ -107,12 +112,25 @@ public class Player
                 if (field.FieldType == typeof(GameObject) && (GameObject)value == null)
                     field.SetValue(script, field.Name.EndsWith("Content") ? new GameObject(field.Name) : Element(field.Name));
                 else if (typeof(Component).IsAssignableFrom(field.FieldType) && (Component)value == null)
-                    field.SetValue(script, new GameObject(field.Name).AddComponent(field.FieldType));
+                    field.SetValue(script, Control(field.Name, field.FieldType));
                 else if (value is List<GameObject> list && list.Count == 0)
                     list.AddRange(Enumerable.Range(0, 10).Select(i => new GameObject(field.Name + i)));
                 else if (field.FieldType == typeof(string) && value == null)
                     field.SetValue(script, "");
             }
+    }
+
+    // An input, text, button, image or dropdown; a dropdown with its caption label as a child.
+    static Component Control(string name, Type type)
+    {
+        var control = new GameObject(name).AddComponent(type);
+        if (control is TMP_Dropdown dropdown)
+        {
+            var label = new GameObject("Label");
+            label.transform.parent = dropdown.transform;
+            dropdown.captionText = label.AddComponent<TMP_Text>();
+        }
+        return control;
     }
 
     // A generic element: 26 children, each with 4 children, each of those with 1 more, every one
@@ -185,6 +203,8 @@ public class Player
         {
             Engine.Report(e);
         }
+        // Frames go on between two actions of the user: at least one, then until nothing is pending.
+        Engine.RunFrame();
         RunPendingFrames();
         Quit |= Engine.QuitRequested;
         return output;

@@ -97,6 +97,9 @@ namespace TMPro
         public List<OptionData> options = new List<OptionData>();
         public DropdownEvent onValueChanged = new DropdownEvent();
 
+        /// <summary>The label that shows the chosen option.</summary>
+        public TMP_Text captionText;
+
         public int value
         {
             get => selected;
@@ -105,13 +108,28 @@ namespace TMPro
                 if (selected == value)
                     return;
                 selected = value;
+                RefreshShownValue();
                 onValueChanged.Invoke(value);
             }
         }
 
-        public void ClearOptions() => options.Clear();
+        public void ClearOptions()
+        {
+            options.Clear();
+            RefreshShownValue();
+        }
 
-        public void AddOptions(List<string> newOptions) => newOptions.ForEach(o => options.Add(new OptionData(o)));
+        public void AddOptions(List<string> newOptions)
+        {
+            newOptions.ForEach(o => options.Add(new OptionData(o)));
+            RefreshShownValue();
+        }
+
+        void RefreshShownValue()
+        {
+            if (captionText != null)
+                captionText.text = selected >= 0 && selected < options.Count ? options[selected].text : "";
+        }
     }
 }
 
