@@ -13,8 +13,7 @@ namespace UnityEngine.UI.ProceduralImage
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class ModifierID : Attribute
     {
-        public ModifierID(string name) => Name = name;
-        public string Name { get; }
+        public ModifierID(string name) { }
     }
 
     /// <summary>Gives the corner radii (x top-left, y top-right, z bottom-right, w bottom-left) of an image.</summary>

@@ -141,7 +141,7 @@ namespace UnityEngine
         }
     }
 
-    public enum KeyCode { None, Tab, Return, UpArrow, DownArrow, RightArrow, LeftArrow }
+    public enum KeyCode { Tab, Return, UpArrow, DownArrow, RightArrow, LeftArrow }
 
     public static class Input
     {

@@ -2,11 +2,11 @@
 // the work.
 namespace SQLite4Unity3d
 {
+    // The values are sqlite-net's (and SQLite's own open flags).
     [System.Flags]
-    public enum SQLiteOpenFlags { ReadOnly = 1, ReadWrite = 2, Create = 4, NoMutex = 0x8000, FullMutex = 0x10000, SharedCache = 0x20000, PrivateCache = 0x40000 }
+    public enum SQLiteOpenFlags { ReadWrite = 2, Create = 4 }
 
-    [System.Flags]
-    public enum CreateFlags { None = 0, ImplicitPK = 1, ImplicitIndex = 2, AllImplicit = 3, AutoIncPK = 4, FullTextSearch3 = 0x100, FullTextSearch4 = 0x200 }
+    public enum CreateFlags { None = 0 }
 
     public class SQLiteConnection : SQLite.SQLiteConnection
     {

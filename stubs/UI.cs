@@ -73,7 +73,7 @@ namespace TMPro
 
     public class TMP_InputField : Behaviour
     {
-        public enum ContentType { Standard, Autocorrected, IntegerNumber, DecimalNumber, Alphanumeric, Name, EmailAddress, Password, Pin, Custom }
+        public enum ContentType { Standard }
 
         static TMP_InputField focused;
 

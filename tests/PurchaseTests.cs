@@ -34,18 +34,6 @@ public class PurchaseTests
         s.Do("click productAddView.add");
     }
 
-    /// <summary>Saves one invoice per line given, through the purchase view, and returns to scene 1.</summary>
-    internal static Session WithStock(params (string name, string quantity, string netCost, string mrp, string batch, string expiry, string tax, string generic)[] lines)
-    {
-        Session s = AtPurchaseView();
-        foreach (var l in lines)
-        {
-            AddLine(s, l.name, l.quantity, l.netCost, l.mrp, l.batch, l.expiry, l.tax, l.generic);
-            s.Do("click productAddView.save");
-        }
-        return s;
-    }
-
     [Fact]
     public void AddingALineListsItAndComputesTheInvoiceInBothTaxModes()
     {

@@ -96,15 +96,7 @@ public class SalesTests
     [Fact]
     public void ThePasscodeViewOnTheNamedDeviceClosesOnlyForItsCode()
     {
-        using var s = new Session(() =>
-        {
-            PlayerPrefs.SetInt("IntitialVal", 1);
-            PlayerPrefs.SetString("Trial", "Active");
-            PlayerPrefs.SetString("TrialDate", DateTime.Now.ToString());
-            PlayerPrefs.SetString("DeviceName", "Added");
-            PlayerPrefs.SetString("DeviceNameActivation", "ROBINGRAYSTONE");
-            PlayerPrefs.SetString("View", "SalesView");
-        });
+        using var s = new Session(Session.RegisteredDevice("ROBINGRAYSTONE", "SalesView"));
         s.Login();
         Assert.Equal("active", s.Do("show SalesViewScript.passView"));
         s.Do("set SalesViewScript.passCheckText 111111");

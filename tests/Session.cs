@@ -28,6 +28,17 @@ public sealed class Session : IDisposable
         Player.Start();
     }
 
+    /// <summary>A device whose trial began today under that name, with that view stored.</summary>
+    public static Action RegisteredDevice(string deviceName, string view) => () =>
+    {
+        PlayerPrefs.SetInt("IntitialVal", 1);
+        PlayerPrefs.SetString("Trial", "Active");
+        PlayerPrefs.SetString("TrialDate", DateTime.Now.ToString());
+        PlayerPrefs.SetString("DeviceName", "Added");
+        PlayerPrefs.SetString("DeviceNameActivation", deviceName);
+        PlayerPrefs.SetString("View", view);
+    };
+
     /// <summary>The login button: scene 1, the main scene.</summary>
     public Session Login()
     {

@@ -187,15 +187,7 @@ public class StockTests
     [Fact]
     public void ThePasscodeOverlayOnTheOwnersDeviceOpensOnlyForItsCode()
     {
-        using var s = new Session(() =>
-        {
-            PlayerPrefs.SetInt("IntitialVal", 1);
-            PlayerPrefs.SetString("Trial", "Active");
-            PlayerPrefs.SetString("TrialDate", DateTime.Now.ToString());
-            PlayerPrefs.SetString("DeviceName", "Added");
-            PlayerPrefs.SetString("DeviceNameActivation", "SAMPLEOWNERDEVICE");
-            PlayerPrefs.SetString("View", "AdminProductListView");
-        });
+        using var s = new Session(Session.RegisteredDevice("SAMPLEOWNERDEVICE", "AdminProductListView"));
         s.Login();
         Assert.Equal("active", s.Do("show AdminProductListView.passView"));
         s.Do("set AdminProductListView.passCheckText 111111");
