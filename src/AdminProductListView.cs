@@ -584,6 +584,8 @@ public class AdminProductListView : MonoBehaviour
     /// </summary>
     public void sort()
     {
+        // The staging list starts empty on every sort, so it holds only the rows being sorted now.
+        TempproductAddObj = new List<GameObject>();
         if (SortBy.value == 1)
         {
 

@@ -103,6 +103,9 @@ public class StockTests
             s.Do("set ProductListView.SortBy " + sort);
             Assert.Equal(names, Names(s, "ProductListView.listitemsContent"));
         }
+        s.Do("set ProductListView.SortBy 0");
+        s.Do("set ProductListView.SortBy 1");
+        Assert.Equal("Alpha Beta Delta Eps Gamma", Names(s, "ProductListView.listitemsContent"));
         Assert.Equal("190", s.Do("show ProductListView.totalqty_text"));
         s.Do("set ProductListView.ProductName_Text tA");
         s.Do("click ProductListView.productNameValueChange");
@@ -139,6 +142,7 @@ public class StockTests
         s.Do("set AdminProductListView.Meddropdown 0");
         s.Do("set AdminProductListView.SortBy 2");
         Assert.Equal("Gamma Eps Delta Beta Alpha", Names(s, "AdminProductListView.listitemsContent"));
+        s.Do("set AdminProductListView.SortBy 0");
         s.Do("set AdminProductListView.SortBy 3");
         Assert.Equal("Eps Delta Gamma Beta Alpha", Names(s, "AdminProductListView.listitemsContent"));
         s.Do("set AdminProductListView.ProductName_Text lph");
