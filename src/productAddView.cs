@@ -430,7 +430,7 @@ public class productAddView : MonoBehaviour
 
     public void onselectGenericName()
     {
-        if(PlayerPrefs.GetInt("ProductNameNo") != 0){
+        if(PlayerPrefs.GetInt("GenricNo") != 0){
         genericScroller.SetActive(true);
         }
     }

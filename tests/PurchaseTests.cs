@@ -177,17 +177,11 @@ public class PurchaseTests
         s.Do("set productAddView.supplierName Ap");
         s.Do("click productAddView.SupplierNameValueChange");
         Assert.Equal(new[] { "0 inactive 1=Medline", "1 active 1=Apex" }, s.Rows("productAddView.SupplieritemContent"));
-        s.Do("click productAddView.onselectSupplierName");
-        Assert.Equal("active", s.Do("show productAddView.SupplierScroller"));
-        s.Do("click productAddView.onDeselectSupplierName");
-        Assert.Equal("inactive", s.Do("show productAddView.SupplierScroller"));
 
         s.Do("click productAddView.LoadFromJsonManufacture");
         s.Do("set productAddView.manufactureName Ci");
         s.Do("click productAddView.ManufactureNameValueChange");
         Assert.Equal(new[] { "0 active 1=Cipla" }, s.Rows("productAddView.ManufactureitemContent"));
-        s.Do("click productAddView.onDeselectManufactureName");
-        Assert.Equal("inactive", s.Do("show productAddView.ManufactureScroller"));
 
         s.Do("click productAddView.LoadFromJsonGeneric");
         s.Do("set productAddView.genericName pAN");
@@ -199,6 +193,18 @@ public class PurchaseTests
         Assert.Equal("Pantoprazole", s.Do("show productAddView.genericName"));
         Assert.Equal("inactive", s.Do("show productAddView.genericScroller"));
         Assert.Empty(s.Errors);
+    }
+
+    [Fact]
+    public void EachNameListOpensOnlyWhenItsOwnCountIsSet()
+    {
+        using Session s = AtPurchaseView(() => PlayerPrefs.SetInt("GenricNo", 1));
+        foreach (string list in new[] { "ProductName", "GenericName", "SupplierName", "ManufactureName" })
+            s.Do("click productAddView.onDeselect" + list);
+        foreach (string list in new[] { "ProductName", "GenericName", "SupplierName", "ManufatureName" })
+            s.Do("click productAddView.onselect" + list);
+        Assert.Equal(("inactive", "active", "inactive", "inactive"), (s.Do("show productAddView.productScroller"), s.Do("show productAddView.genericScroller"),
+            s.Do("show productAddView.SupplierScroller"), s.Do("show productAddView.ManufactureScroller")));
     }
 
     [Fact]
