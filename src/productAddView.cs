@@ -481,7 +481,7 @@ public class productAddView : MonoBehaviour
             // A local copy lets each row's click capture its own name.
             string tempStr;
             tempStr = jsonScript.SupplierName1;
-            SupplierlistItemDefault.transform.GetChild(2).GetComponent<Button>().onClick.AddListener(()=>EditclickGeneric(tempStr));
+            SupplierlistItemDefault.transform.GetChild(2).GetComponent<Button>().onClick.AddListener(()=>{ supplierName.text = tempStr; SupplierScroller.SetActive(false); });
             SupplierAddObj.Add(SupplierlistItemDefault);
         }
     }
@@ -521,7 +521,7 @@ public class productAddView : MonoBehaviour
             ManufaturelistItemDefault.transform.GetChild(1).GetComponentInChildren<TMP_Text>().text = jsonScript.ManufactureName1;
             string tempStr;
             tempStr = jsonScript.ManufactureName1;
-            ManufaturelistItemDefault.transform.GetChild(2).GetComponent<Button>().onClick.AddListener(()=>EditclickGeneric(tempStr));
+            ManufaturelistItemDefault.transform.GetChild(2).GetComponent<Button>().onClick.AddListener(()=>{ manufactureName.text = tempStr; ManufactureScroller.SetActive(false); });
             ManufactureAddObj.Add(ManufaturelistItemDefault);
         }
     }

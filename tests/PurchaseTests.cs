@@ -177,11 +177,15 @@ public class PurchaseTests
         s.Do("set productAddView.supplierName Ap");
         s.Do("click productAddView.SupplierNameValueChange");
         Assert.Equal(new[] { "0 inactive 1=Medline", "1 active 1=Apex" }, s.Rows("productAddView.SupplieritemContent"));
+        s.Do("press productAddView.SupplieritemContent/1/2");
+        Assert.Equal(("Apex", "inactive"), (s.Do("show productAddView.supplierName"), s.Do("show productAddView.SupplierScroller")));
 
         s.Do("click productAddView.LoadFromJsonManufacture");
         s.Do("set productAddView.manufactureName Ci");
         s.Do("click productAddView.ManufactureNameValueChange");
         Assert.Equal(new[] { "0 active 1=Cipla" }, s.Rows("productAddView.ManufactureitemContent"));
+        s.Do("press productAddView.ManufactureitemContent/0/2");
+        Assert.Equal(("Cipla", "inactive"), (s.Do("show productAddView.manufactureName"), s.Do("show productAddView.ManufactureScroller")));
 
         s.Do("click productAddView.LoadFromJsonGeneric");
         s.Do("set productAddView.genericName pAN");
