@@ -3,8 +3,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
-using System.Reflection;
 using System.Runtime.CompilerServices;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;
@@ -82,23 +80,11 @@ namespace UnityEngine
         public static void LogException(Exception exception) => Write("Exception: ", exception);
     }
 
-    /// <summary>Public and [SerializeField] fields of [Serializable] classes, no properties.</summary>
+    /// <summary>The public fields of [Serializable] classes.</summary>
     public static class JsonUtility
     {
-        class FieldsOnly : DefaultContractResolver
+        class UnityLike : DefaultContractResolver
         {
-            protected override List<MemberInfo> GetSerializableMembers(Type type) =>
-                type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-                    .Where(f => f.IsPublic || f.IsDefined(typeof(SerializeField)))
-                    .Cast<MemberInfo>().ToList();
-
-            protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization memberSerialization)
-            {
-                JsonProperty property = base.CreateProperty(member, memberSerialization);
-                property.Readable = property.Writable = true;
-                return property;
-            }
-
             // Like Unity, a class without a parameterless constructor is read without calling one.
             protected override JsonObjectContract CreateObjectContract(Type objectType)
             {
@@ -113,7 +99,7 @@ namespace UnityEngine
             }
         }
 
-        static readonly JsonSerializerSettings settings = new JsonSerializerSettings { ContractResolver = new FieldsOnly() };
+        static readonly JsonSerializerSettings settings = new JsonSerializerSettings { ContractResolver = new UnityLike() };
 
         public static string ToJson(object obj) => ToJson(obj, false);
 
@@ -127,18 +113,9 @@ namespace UnityEngine
 
     public static class Resources
     {
-        static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
-
         /// <summary>The file Application.dataPath/Resources/name.png as a Sprite, null when absent.</summary>
-        public static T Load<T>(string path) where T : Object, new()
-        {
-            string file = Path.Combine(Application.dataPath, "Resources", path + ".png");
-            if (!File.Exists(file))
-                return null;
-            if (!loaded.TryGetValue(file, out Object asset) || asset == null)
-                loaded[file] = asset = new T { name = path };
-            return (T)asset;
-        }
+        public static T Load<T>(string path) where T : Object, new() =>
+            File.Exists(Path.Combine(Application.dataPath, "Resources", path + ".png")) ? new T { name = path } : null;
     }
 
     public enum KeyCode { Tab, Return, UpArrow, DownArrow, RightArrow, LeftArrow }

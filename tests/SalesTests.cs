@@ -97,13 +97,6 @@ public class SalesTests
     public void ThePasscodeViewOnTheNamedDeviceClosesOnlyForItsCode()
     {
         using var s = new Session(Session.RegisteredDevice("ROBINGRAYSTONE", "SalesView"));
-        s.Login();
-        Assert.Equal("active", s.Do("show SalesViewScript.passView"));
-        s.Do("set SalesViewScript.passCheckText 111111");
-        s.Do("key Return");
-        Assert.Equal("active", s.Do("show SalesViewScript.passView"));
-        s.Do("set SalesViewScript.passCheckText 628653");
-        s.Do("key Return");
-        Assert.Equal("inactive", s.Do("show SalesViewScript.passView"));
+        StockTests.AssertPasscodeOpensOnlyForItsCode(s.Login(), "SalesViewScript");
     }
 }

@@ -192,13 +192,18 @@ public class StockTests
     public void ThePasscodeOverlayOnTheOwnersDeviceOpensOnlyForItsCode()
     {
         using var s = new Session(Session.RegisteredDevice("SAMPLEOWNERDEVICE", "AdminProductListView"));
-        s.Login();
-        Assert.Equal("active", s.Do("show AdminProductListView.passView"));
-        s.Do("set AdminProductListView.passCheckText 111111");
+        AssertPasscodeOpensOnlyForItsCode(s.Login(), "AdminProductListView");
+    }
+
+    /// <summary>The passcode view is open at start; a wrong code with Return leaves it, the code as written closes it.</summary>
+    internal static void AssertPasscodeOpensOnlyForItsCode(Session s, string script)
+    {
+        Assert.Equal("active", s.Do($"show {script}.passView"));
+        s.Do($"set {script}.passCheckText 111111");
         s.Do("key Return");
-        Assert.Equal("active", s.Do("show AdminProductListView.passView"));
-        s.Do("set AdminProductListView.passCheckText 628653");
+        Assert.Equal("active", s.Do($"show {script}.passView"));
+        s.Do($"set {script}.passCheckText 628653");
         s.Do("key Return");
-        Assert.Equal("inactive", s.Do("show AdminProductListView.passView"));
+        Assert.Equal("inactive", s.Do($"show {script}.passView"));
     }
 }
