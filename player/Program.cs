@@ -9,7 +9,8 @@ TextWriter output = Console.Out;
 Console.SetOut(TextWriter.Null);
 Engine.ExceptionHandler = e => Console.Error.WriteLine(e.GetType().Name + ": " + e.Message.Replace('\n', ' '));
 player.Start();
-for (string line = Console.ReadLine(); line != null && !player.Quit; line = Console.ReadLine())
+// Quit is checked before each read, so the start ends as soon as the app quits.
+for (string line; !player.Quit && (line = Console.ReadLine()) != null;)
 {
     string shown = player.Execute(line);
     if (shown != null)
