@@ -45,13 +45,14 @@ public class Player
         Application.dataPath = Path.Combine(root, "Data");
         Application.persistentDataPath = Path.Combine(root, "Persistent");
         Application.temporaryCachePath = Path.Combine(root, "Temp");
-        if (!Directory.Exists(Application.dataPath))
-            foreach (string file in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Assets"), "*", SearchOption.AllDirectories))
-            {
-                string target = Path.Combine(Application.dataPath, Path.GetRelativePath(Path.Combine(AppContext.BaseDirectory, "Assets"), file));
-                Directory.CreateDirectory(Path.GetDirectoryName(target));
+        // Each shipped file missing from Data is copied in; one already there is kept.
+        foreach (string file in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Assets"), "*", SearchOption.AllDirectories))
+        {
+            string target = Path.Combine(Application.dataPath, Path.GetRelativePath(Path.Combine(AppContext.BaseDirectory, "Assets"), file));
+            Directory.CreateDirectory(Path.GetDirectoryName(target));
+            if (!File.Exists(target))
                 File.Copy(file, target);
-            }
+        }
         Directory.CreateDirectory(Application.persistentDataPath);
         Directory.CreateDirectory(Application.temporaryCachePath);
         Engine.Reset();
