@@ -402,7 +402,7 @@ public class AppController : MonoBehaviour
         selectedTab[6].SetActive(false);
         selectedTab[7].SetActive(false);
         selectedTab[8].SetActive(false);
-        selectedTab[9].SetActive(true);
+        selectedTab[1].SetActive(true);
     }
     /// <summary>
     /// go to home view
