@@ -238,7 +238,7 @@ public class productAddView : MonoBehaviour
         DiscAmount = DiscAmount * float.Parse(Discount_Text.text);
         DiscAmount = total_Amount - DiscAmount;
 
-        if(int.Parse(Discount_Text.text) == 100){
+        if(float.Parse(Discount_Text.text) == 100){
             DiscAmount = 0;
         }
 
@@ -466,10 +466,10 @@ public class productAddView : MonoBehaviour
     /// </summary>
     public void LoadFromJsonSupplier()
     {
-        // Old rows are destroyed but stay in SupplierAddObj, and new rows are appended after them.
         for(int i =0;i<SupplierAddObj.Count;i++){
             Destroy(SupplierAddObj[i]);
         }
+        SupplierAddObj.Clear();
         for (int i = 1; i <= PlayerPrefs.GetInt("SupplierNo"); i++)
         {
             SupplierName jsonScript = JsonUtility.FromJson<SupplierName>(System.IO.File.ReadAllText(Application.dataPath + "/SupplierName/Supplier" + (i - 1).ToString() + ".json"));
@@ -511,6 +511,7 @@ public class productAddView : MonoBehaviour
         for(int i =0;i<ManufactureAddObj.Count;i++){
             Destroy(ManufactureAddObj[i]);
         }
+        ManufactureAddObj.Clear();
         for (int i = 1; i <= PlayerPrefs.GetInt("ManuNo"); i++)
         {
             ManufactureName jsonScript = JsonUtility.FromJson<ManufactureName>(System.IO.File.ReadAllText(Application.dataPath + "/ManufactureName/Manufacture" + (i - 1).ToString() + ".json"));
@@ -546,6 +547,7 @@ public class productAddView : MonoBehaviour
         for(int i =0;i<productAddObj.Count;i++){
             Destroy(productAddObj[i]);
         }
+        productAddObj.Clear();
         // Product files sit directly under the data path, numbered 0 to ProductNameNo-1.
         for (int i = 1; i <= PlayerPrefs.GetInt("ProductNameNo"); i++)
         {
@@ -567,6 +569,7 @@ public class productAddView : MonoBehaviour
         for(int i =0;i<genericAddObj.Count;i++){
             Destroy(genericAddObj[i]);
         }
+        genericAddObj.Clear();
         // The preference key is spelled "GenricNo". Renaming it would lose stored counts.
         for (int i = 1; i <= PlayerPrefs.GetInt("GenricNo"); i++)
         {
