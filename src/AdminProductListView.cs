@@ -645,6 +645,7 @@ public class AdminProductListView : MonoBehaviour
             // Cleared only after the old rows are queued for destruction. New instances are
             // appended in sorted order, so their sibling order matches the sort.
             productAddObj.Clear();
+            totalQty = 0;
             int index2 = 0;
             for (int i = 0; i < TempproductAddObj.Count; i++)
             {
@@ -872,6 +873,7 @@ public class AdminProductListView : MonoBehaviour
                 productAddObj[i].SetActive(false);
             }
         }
+        totalqty_text.text = totalQty.ToString();
     }
     /// <summary>
     /// Maps the dropdown index to a filter name: 0 ViewAll, 1 Expiry, 2 NonExpiry, 3 OneMonth, 4

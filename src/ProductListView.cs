@@ -622,6 +622,7 @@ public class ProductListView : MonoBehaviour
                 productAddObj[i].SetActive(false);
             }
         }
+        totalqty_text.text = totalQty.ToString();
     }
     /// <summary>
     /// Maps the filter dropdown index to a LoadFromJson mode: 0 all, 1 expired, 2 not expired, 3 to
