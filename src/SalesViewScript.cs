@@ -236,8 +236,6 @@ public class SalesViewScript : MonoBehaviour
                     PatientDetailItemDefault.transform.GetChild(5).GetComponentInChildren<TMP_Text>().text = Bills_Details2[i].PaymentType.ToString();
                     PatientDetailItemDefault.transform.GetChild(11).GetComponentInChildren<TMP_Text>().text = Bills_Details2[i].BillDate.ToString();
                     Uc = Uc + Bills_Details2[i].TotalAmount;
-                    // Totals are written only inside the loop. When no bill passes the filter, the
-                    // total and profit texts keep the values from the previous listing.
                     totalamount_text.text = Uc.ToString();
 
                     Patient_Meds_Details2 = FetchBillsMeds(Bills_Details2[i].BillId);
@@ -312,6 +310,8 @@ public class SalesViewScript : MonoBehaviour
                 }
             }
         }
+        totalamount_text.text = Uc.ToString();
+        profitText.text = profitNum.ToString();
     }
 
     /// <summary>
@@ -487,6 +487,8 @@ public class SalesViewScript : MonoBehaviour
                 }
             }
         }
+        totalamount_text.text = Uc.ToString();
+        profitText.text = profitNum.ToString();
     }
 
     /// <summary>
