@@ -1093,7 +1093,7 @@ public class patientAddScript : MonoBehaviour
                         {
                             PrintingManager.mInstance.GenerateBill(_Temp_Med_Data, Total_rate.text, TotaltaxBill, doctorName.text, Patient_Name_Text.text, PatientAddress_text.text, Phone_No_Text.text, Patient_No_Text.text);
                         }
-                        else if (PlayerPrefs.GetString("PrintModel") == "1")
+                        else if (PlayerPrefs.GetString("PrintModel") == "" || PlayerPrefs.GetString("PrintModel") == "1")
                         {
 
                             PrintingManager.mInstance.GenerateFile(_Temp_Med_Data, Total_rate.text, TotaltaxBill);
