@@ -117,6 +117,8 @@ public class Example : MonoBehaviour
         textInput.text = text1.text;
         Debug.Log(text1.text);
         smartPrinter.PrintDocument(text1.text, headerDirectory); //text is converted to a .pdf file at the root directory.Then that file is refered to print.
+        PlayerPrefs.SetInt("TotalSales", PlayerPrefs.GetInt("TotalSales") + TotalAmount);
+        PlayerPrefs.SetInt("TodaysCutomerCount", PlayerPrefs.GetInt("TodaysCutomerCount") + 1);
     }
 
     public void Agedropchk()

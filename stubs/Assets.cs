@@ -38,8 +38,9 @@ namespace SmartDLL
             using (var stream = new FileStream(path, FileMode.Create, FileAccess.Write))
             {
                 var document = new Document(PageSize.A6);
-                PdfWriter.GetInstance(document, stream);
+                PdfWriter writer = PdfWriter.GetInstance(document, stream);
                 document.Open();
+                writer.PageEmpty = false; // empty text prints an empty page
                 if (!string.IsNullOrEmpty(headerDirectory) && File.Exists(headerDirectory))
                     document.Add(iTextSharp.text.Image.GetInstance(headerDirectory));
                 document.Add(new Paragraph(text, FontFactory.GetFont(FontFactory.COURIER, 9)));
