@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -70,7 +71,7 @@ public class MainSceneTests
     {
         using var s = new Session().Login();
         s.Do("click AppController." + button);
-        Assert.Equal("active", s.Do("show AppController." + view));
+        AssertOnlyOpen(s, view, tab);
         Assert.Equal(stored, PlayerPrefs.GetString("View"));
         s.Do("scene 1");
         AssertOnlyOpen(s, view, tab);
@@ -118,6 +119,13 @@ public class MainSceneTests
         Assert.False(s.Player.Quit);
         s.Do("click AppController.exitApp");
         Assert.True(s.Player.Quit);
+
+        // The start itself ends then, with its input still open.
+        using var start = Process.Start(new ProcessStartInfo("dotnet", new[] { Path.Combine(AppContext.BaseDirectory, "player.dll"), Path.Combine(s.Dir, "start") })
+            { RedirectStandardInput = true, RedirectStandardError = true });
+        start.StandardInput.Write("click login.loginBut\nclick AppController.exitAlertBut\nclick AppController.exitApp\n");
+        start.StandardInput.Flush();
+        Assert.True(start.WaitForExit(30000));
     }
 
     [Fact]
@@ -161,7 +169,9 @@ public class MainSceneTests
     [Fact]
     public void JsonFilesAreImportedAtStartAndDeleted()
     {
-        using var s = new Session(() =>
+        // The user's own Data folder, put in place before the first start, holds only the files to import.
+        using var s = new Session();
+        Directory.Delete(s.Data, true);
         {
             string folder = Path.Combine(Application.dataPath, "SupplierName");
             Directory.CreateDirectory(folder);
@@ -170,7 +180,8 @@ public class MainSceneTests
                                  {""Medicene_Name"":""Dolo 650"",""Quantity"":""50"",""BatchNo"":""B2"",""exDate"":""2028-01-31"",""GenericName"":""Paracetamol"",""ManufactureName"":""Micro Labs""}]}]}");
             File.WriteAllText(Path.Combine(folder, "PatientsData.json"), @"{""Items"":[{""Patient_Name"":""Asha"",""Patient_No"":""P1"",""Phone_No"":""555"",""Age"":""40"",
                 ""Bill_detail"":[{""Bill_No"":""9"",""Bill_Date"":""2026-12-01"",""Total_Amount"":60,""Payment_Type"":""Cash"",""P_Med_detail"":[{""P_Med_Name"":""Dolo 650"",""P_Quantity"":20,""P_Amount"":60}]}]}]}");
-        });
+        }
+        s.Restart();
         s.Login();
         Assert.False(File.Exists(Path.Combine(s.Data, "SupplierName", "PotionData.json")));
         Assert.False(File.Exists(Path.Combine(s.Data, "SupplierName", "PatientsData.json")));

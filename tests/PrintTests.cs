@@ -35,7 +35,6 @@ public class PrintTests
     public void BillModelOnePrintsAReceipt()
     {
         using Session s = WithClinic();
-        s.Do("click patientAddScript.bill_Model_Open");
         var (text, width, height) = SaveAndRead(s);
         Assert.Equal((297f, 420f), (width, height));
         Assert.Equal("City Care\n4 Main Road | Phone: 0471 222\n \nPRODUCT NAME\nQUANTITY     RATE\n----------------------------------------------------------\n1. Dolo 650\nx 10                    30\n"

@@ -50,6 +50,9 @@ public class PurchaseTests
         AddLine(s, "Crocin", "50", "500", "20", "C1", "2027-06-30", "5");
         Assert.Equal("1458", s.Do("show productAddView.invoice_Amount"));
         Assert.Equal(143.46, Math.Round(double.Parse(s.Do("show productAddView.TotalTax_text")), 2));
+        s.Do("set productAddView.Discount_Text 2.5");
+        s.Do("press productAddView.listitemsContent/1/24");
+        Assert.Equal(("1092", 1), (s.Do("show productAddView.invoice_Amount"), s.Rows("productAddView.listitemsContent").Length));
 
         using var medicines = new SQLite.SQLiteConnection(Path.Combine(s.Persistent, "medicines.db"));
         Assert.Equal(new[] { "Dolo 650 Micro Labs Paracetamol", "Crocin Micro Labs " }, medicines.Table<Medicine>().ToList().Select(m => m.Name + " " + m.Manufacturer_Name + " " + m.Short_Composition1));
@@ -174,6 +177,7 @@ public class PurchaseTests
         Assert.Equal("inactive", s.Do("show productAddView.productScroller"));
 
         s.Do("click productAddView.LoadFromJsonSupplier");
+        s.Do("click productAddView.LoadFromJsonSupplier");
         s.Do("set productAddView.supplierName Ap");
         s.Do("click productAddView.SupplierNameValueChange");
         Assert.Equal(new[] { "0 inactive 1=Medline", "1 active 1=Apex" }, s.Rows("productAddView.SupplieritemContent"));
@@ -181,12 +185,14 @@ public class PurchaseTests
         Assert.Equal(("Apex", "inactive"), (s.Do("show productAddView.supplierName"), s.Do("show productAddView.SupplierScroller")));
 
         s.Do("click productAddView.LoadFromJsonManufacture");
+        s.Do("click productAddView.LoadFromJsonManufacture");
         s.Do("set productAddView.manufactureName Ci");
         s.Do("click productAddView.ManufactureNameValueChange");
         Assert.Equal(new[] { "0 active 1=Cipla" }, s.Rows("productAddView.ManufactureitemContent"));
         s.Do("press productAddView.ManufactureitemContent/0/2");
         Assert.Equal(("Cipla", "inactive"), (s.Do("show productAddView.manufactureName"), s.Do("show productAddView.ManufactureScroller")));
 
+        s.Do("click productAddView.LoadFromJsonGeneric");
         s.Do("click productAddView.LoadFromJsonGeneric");
         s.Do("set productAddView.genericName pAN");
         s.Do("click productAddView.GenericNameValueChange");

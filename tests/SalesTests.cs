@@ -53,6 +53,10 @@ public class SalesTests
 
         s.Do("set SalesViewScript.Salesdropdown 2");
         Assert.Equal("15 / 15 / 5", Listed(s));
+        s.Do("set SalesViewScript.typeOfSalesDropDown 2");
+        s.Do("set SalesViewScript.PayDropDown 1");
+        Assert.Equal(" / 0 / 0", Listed(s));
+        s.Do("set SalesViewScript.PayDropDown 0");
         s.Do("set SalesViewScript.Salesdropdown 1");
         Assert.Equal("30 22 / 52 / 22", Listed(s));
 
@@ -70,6 +74,13 @@ public class SalesTests
         s.Do("set SalesViewScript.PayDropDown 2");
         Assert.Equal("30 / 30 / 10", Listed(s));
         Assert.Empty(s.Errors);
+    }
+
+    [Fact]
+    public void ADayWithoutBillsListsNoTotalAndNoProfit()
+    {
+        using var s = new Session(() => PlayerPrefs.SetString("View", "SalesView")).Login();
+        Assert.Equal(" / 0 / 0", Listed(s));
     }
 
     [Fact]

@@ -68,9 +68,13 @@ public class ShopTests
         string printed = Pdf.Read(Path.Combine(s.Data, "PrintDocument.pdf")).text;
         Assert.Contains("Tea   x 2               50 INR\nCoffee   x 3           120 INR", printed);
         Assert.Contains("Total : 170 INR", printed);
+        Assert.Equal(("170 INR", "1"), (s.Do("show Example.totalsalestext"), s.Do("show Example.todayscustomercount")));
 
         s.Do("click Example.NewBill");
         Assert.Equal("", s.Do("show Example.text1"));
+        s.Do("click Example.PrintDocument");
+        Assert.Equal("", Pdf.Read(Path.Combine(s.Data, "PrintDocument.pdf")).text);
+        Assert.Equal(("170 INR", "2"), (s.Do("show Example.totalsalestext"), s.Do("show Example.todayscustomercount")));
         s.Do("click Example.Addbutton");
         Assert.EndsWith("Total : 120 INR", s.Do("show Example.text1"));
         Assert.Empty(s.Errors);

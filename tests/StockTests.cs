@@ -113,6 +113,9 @@ public class StockTests
         s.Do("set ProductListView.ProductName_Text cetir");
         s.Do("click ProductListView.productNameValueChange");
         Assert.Equal(("Gamma", "30"), (Names(s, "ProductListView.listitemsContent"), s.Do("show ProductListView.totalqty_text")));
+        s.Do("set ProductListView.ProductName_Text xyz");
+        s.Do("click ProductListView.productNameValueChange");
+        Assert.Equal(("", "0"), (Names(s, "ProductListView.listitemsContent"), s.Do("show ProductListView.totalqty_text")));
         Assert.Empty(s.Errors);
     }
 
@@ -144,10 +147,13 @@ public class StockTests
         Assert.Equal("Gamma Eps Delta Beta Alpha", Names(s, "AdminProductListView.listitemsContent"));
         s.Do("set AdminProductListView.SortBy 0");
         s.Do("set AdminProductListView.SortBy 3");
-        Assert.Equal("Eps Delta Gamma Beta Alpha", Names(s, "AdminProductListView.listitemsContent"));
+        Assert.Equal(("Eps Delta Gamma Beta Alpha", "200"), (Names(s, "AdminProductListView.listitemsContent"), s.Do("show AdminProductListView.totalqty_text")));
         s.Do("set AdminProductListView.ProductName_Text lph");
         s.Do("click AdminProductListView.productNameValueChange");
         Assert.Equal(("Alpha", "100"), (Names(s, "AdminProductListView.listitemsContent"), s.Do("show AdminProductListView.totalqty_text")));
+        s.Do("set AdminProductListView.ProductName_Text xyz");
+        s.Do("click AdminProductListView.productNameValueChange");
+        Assert.Equal(("", "0"), (Names(s, "AdminProductListView.listitemsContent"), s.Do("show AdminProductListView.totalqty_text")));
         Assert.Empty(s.Errors);
     }
 
