@@ -29,6 +29,8 @@ public class MainSceneTests
             Assert.True(File.Exists(Path.Combine(s.Persistent, db)), db);
         Assert.Contains("Payment_Type", s.Log);
         AssertOnlyOpen(s, "salesView", 6);
+        // Today's listing has no bills: no total and no profit.
+        Assert.Equal(("0", "0"), (s.Do("show SalesViewScript.totalamount_text"), s.Do("show SalesViewScript.profitText")));
         Assert.Empty(s.Errors);
     }
 

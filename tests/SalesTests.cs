@@ -77,13 +77,6 @@ public class SalesTests
     }
 
     [Fact]
-    public void ADayWithoutBillsListsNoTotalAndNoProfit()
-    {
-        using var s = new Session(() => PlayerPrefs.SetString("View", "SalesView")).Login();
-        Assert.Equal(" / 0 / 0", Listed(s));
-    }
-
-    [Fact]
     public void SalesReportsArePrintedAndOpenedAsPdfs()
     {
         using Session s = WithSales();
