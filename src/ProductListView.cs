@@ -128,11 +128,11 @@ public class ProductListView : MonoBehaviour
             Debug.Log("Expiry Date :" + Supplier_Details1[i].exDate);
             Debug.Log("Medicine :" + Supplier_Details1[i].Medicene_Name);
             Debug.Log("Quantity :" + totalq.ToString());
-            // Rows with no usable expiry ("", null or "0") skip the date maths. They never get
-            // their quantity, batch, MRP or date text set, and no filter branch adds them to
-            // productAddObj.
+            // Rows with no usable expiry ("", null or "0") skip the date maths and are destroyed,
+            // as every filter below leaves them out.
             if (Supplier_Details1[i].exDate == "" || Supplier_Details1[i].exDate == null || Supplier_Details1[i].exDate == "0")
             {
+                Destroy(listItemsDefault.gameObject);
             }
             else
             {
@@ -199,8 +199,8 @@ public class ProductListView : MonoBehaviour
                             listItemsDefault.transform.GetChild(0).GetComponentInChildren<Image>().enabled = true;
                             toggle = 0;
                         }
-                        // The total label is rewritten on each kept row. If no row passes, the
-                        // label keeps its previous text even though totalQty is 0.
+                        // The total label is rewritten on each kept row, and once more after the
+                        // loop, so it shows 0 when no row passes.
                         totalQty = totalq + totalQty;
                         totalqty_text.text = totalQty.ToString();
                         productAddObj.Add(listItemsDefault);
@@ -354,6 +354,7 @@ public class ProductListView : MonoBehaviour
                 }
             }
         }
+        totalqty_text.text = totalQty.ToString();
     }
     /// <summary>
     /// Sorting rebuilds the rows from the text of the current rows, not from the database. Any
