@@ -180,6 +180,8 @@ public class AdminProductListView : MonoBehaviour
             int kkkkk = 0;
             kkkkk = i;
             listItemsDefault = Instantiate(listItems, listitemsContent.transform) as GameObject;
+            // The row carries its entry's index in its name, so sort() can wire its copy the same way.
+            listItemsDefault.name = kkkkk.ToString();
             listItemsDefault.transform.localScale = new Vector3(1f, 1f, 1f);
             listItemsDefault.transform.GetChild(2).GetComponentInChildren<TMP_Text>().text = Supplier_Details1[i].Medicene_Name;
             listItemsDefault.transform.GetChild(3).GetComponentInChildren<TMP_Text>().text = Supplier_Details1[i].GenericName;
@@ -229,8 +231,7 @@ public class AdminProductListView : MonoBehaviour
             }
 
             // Rows whose expiry is empty, null or "0" skip this whole block. They are never
-            // filled, wired, kept or totalled under any filter, and their instances stay in the
-            // hierarchy without being tracked.
+            // filled, wired, kept or totalled under any filter, and are destroyed.
             if (Supplier_Details1[i].exDate != "" && Supplier_Details1[i].exDate != null && Supplier_Details1[i].exDate != "0")
             {
                 // DateTime.Parse follows the current culture, so the stored date format must match
@@ -487,10 +488,14 @@ public class AdminProductListView : MonoBehaviour
                 }
 
             }
+            else
+            {
+                Destroy(listItemsDefault.gameObject);
+            }
            
         }
-        // The amount is written once after the loop, while the quantity text is updated per kept
-        // row. With no rows kept, the quantity text keeps its previous value.
+        // Both totals are written once more after the loop, so with no rows kept they show 0.
+        totalqty_text.text = totalQty.ToString();
         total_AmountValue.text = totalAmount.ToString();
     }
     /// <summary>
@@ -511,7 +516,7 @@ public class AdminProductListView : MonoBehaviour
     /// <summary>
     /// Writes the edited fields to the in-memory entry first, then to the database by id. Sold
     /// count text that is not a whole number makes int.Parse throw before anything is saved. The
-    /// visible rows are not rebuilt here.
+    /// rows are then rebuilt for the current filter.
     /// </summary>
     public void edit_save_but()
     {
@@ -525,6 +530,7 @@ public class AdminProductListView : MonoBehaviour
 
         int id = Supplier_Details1[supNum].id;
         MarkSupplierAsUpdate(id, Supplier_Details1[supNum].Sold_Tablet, Supplier_Details1[supNum].Quantity, Supplier_Details1[supNum].Mrp, Supplier_Details1[supNum].perTabCost, Supplier_Details1[supNum].perTabSPrice, Supplier_Details1[supNum].Medicene_Name);
+        DropdownItemSelected(Meddropdown);
         editMedView.SetActive(false);
     }
     public void DeleteclickProduct(int x)
@@ -695,8 +701,8 @@ public class AdminProductListView : MonoBehaviour
                     // Parsed again without the empty check above, so an empty quantity cell throws
                     // at this point.
                     q = int.Parse(TempproductAddObj[i].transform.GetChild(4).GetComponentInChildren<TMP_Text>().text);
-                    // As in LoadFromJson, a row without a usable expiry is created but never
-                    // filled or tracked.
+                    // Only dated rows are tracked by LoadFromJson, so every copied row passes this
+                    // check.
                     if (TempproductAddObj[i].transform.GetChild(10).GetComponentInChildren<TMP_Text>().text != "" && TempproductAddObj[i].transform.GetChild(10).GetComponentInChildren<TMP_Text>().text != null && TempproductAddObj[i].transform.GetChild(10).GetComponentInChildren<TMP_Text>().text != "0")
                     {
                         DateTime exdate = DateTime.Parse(TempproductAddObj[i].transform.GetChild(10).GetComponentInChildren<TMP_Text>().text);
@@ -726,8 +732,20 @@ public class AdminProductListView : MonoBehaviour
                         listItemsDefault.transform.GetChild(6).GetComponentInChildren<TMP_Text>().text = TempproductAddObj[i].transform.GetChild(6).GetComponentInChildren<TMP_Text>().text;
                         listItemsDefault.transform.GetChild(8).GetComponentInChildren<TMP_Text>().text = TempproductAddObj[i].transform.GetChild(8).GetComponentInChildren<TMP_Text>().text;
                         listItemsDefault.transform.GetChild(10).GetComponentInChildren<TMP_Text>().text = TempproductAddObj[i].transform.GetChild(10).GetComponentInChildren<TMP_Text>().text;
-                        // Only the quantity total is rebuilt while sorting. The amount total and
-                        // the edit and delete button listeners are not set on these new rows.
+                        // The copy is wired or hidden as in LoadFromJson, for the same entry. Only
+                        // the quantity total is rebuilt while sorting, not the amount total.
+                        int kkkkk = int.Parse(TempproductAddObj[i].name);
+                        listItemsDefault.name = kkkkk.ToString();
+                        if (PlayerPrefs.GetString("EnableEdit") == "yes")
+                        {
+                            listItemsDefault.transform.GetChild(11).GetComponent<Button>().onClick.AddListener(() => EditclickProduct(kkkkk));
+                            listItemsDefault.transform.GetChild(12).GetComponent<Button>().onClick.AddListener(() => DeleteclickProduct(kkkkk));
+                        }
+                        else
+                        {
+                            listItemsDefault.transform.GetChild(11).gameObject.SetActive(false);
+                            listItemsDefault.transform.GetChild(12).gameObject.SetActive(false);
+                        }
                         totalQty = q + totalQty;
                         totalqty_text.text = totalQty.ToString();
                         productAddObj.Add(listItemsDefault);
@@ -780,8 +798,7 @@ public class AdminProductListView : MonoBehaviour
                         }
                         productAddObj[i].SetActive(true);
                         // Adds the received quantity, not the remaining count, matching
-                        // LoadFromJson. When nothing matches, the displayed quantity is not reset
-                        // to 0.
+                        // LoadFromJson.
                         totalQty = int.Parse(productAddObj[i].transform.GetChild(4).GetComponentInChildren<TMP_Text>().text) + totalQty;
                         Debug.Log(productAddObj.Count + "bbbbb" + totalQty);
                         totalqty_text.text = totalQty.ToString();
