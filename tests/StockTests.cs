@@ -60,6 +60,13 @@ public class StockTests
         return s;
     }
 
+    /// <summary>A supplier line imported at start with no expiry date, which every stock filter leaves out.</summary>
+    static void ImportUndatedLine()
+    {
+        Directory.CreateDirectory(Path.Combine(Application.dataPath, "SupplierName"));
+        File.WriteAllText(Path.Combine(Application.dataPath, "SupplierName", "PotionData.json"), @"{""Items"":[{""supplier_Name"":""Apex"",""invoiceNo"":""INV-9"",""item_detail"":[{""Medicene_Name"":""Theta"",""Quantity"":""26"",""BatchNo"":""T1""}]}]}");
+    }
+
     static bool Red(string rowChild) => ((GameObject)Player.Resolve(rowChild)).GetComponent<TMP_Text>().color.Equals(Color.red);
 
     static string Names(Session s, string content, int nameChild = 2) =>
@@ -68,7 +75,7 @@ public class StockTests
     [Fact]
     public void StockListShowsWhatIsLeftInRedWhenExpiredAndFilters()
     {
-        using Session s = Stocked();
+        using Session s = Stocked(ImportUndatedLine);
         s.Do("click AppController.productlistviewbut");
         Assert.Equal(new[]
         {
@@ -122,7 +129,7 @@ public class StockTests
     [Fact]
     public void AdminListShowsReceivedSoldPricesAndTotals()
     {
-        using Session s = Stocked();
+        using Session s = Stocked(ImportUndatedLine);
         s.Do("click AppController.Adminproductlistviewbut");
         Assert.Equal(new[]
         {
@@ -145,6 +152,7 @@ public class StockTests
         s.Do("set AdminProductListView.Meddropdown 0");
         s.Do("set AdminProductListView.SortBy 2");
         Assert.Equal("Gamma Eps Delta Beta Alpha", Names(s, "AdminProductListView.listitemsContent"));
+        Assert.False(((GameObject)Player.Resolve("AdminProductListView.listitemsContent/0/11")).activeSelf);
         s.Do("set AdminProductListView.SortBy 0");
         s.Do("set AdminProductListView.SortBy 3");
         Assert.Equal(("Eps Delta Gamma Beta Alpha", "200"), (Names(s, "AdminProductListView.listitemsContent"), s.Do("show AdminProductListView.totalqty_text")));
@@ -160,9 +168,10 @@ public class StockTests
     [Fact]
     public void AdminEditsAndDeletesAStockLine()
     {
-        using Session s = Stocked();
+        using Session s = Stocked(() => PlayerPrefs.SetString("EnableEdit", "yes"));
         s.Do("click AppController.Adminproductlistviewbut");
-        s.Do("click AdminProductListView.EditclickProduct 1");
+        s.Do("set AdminProductListView.SortBy 1");
+        s.Do("press AdminProductListView.listitemsContent/1/11");
         Assert.Equal("active", s.Do("show AdminProductListView.editMedView"));
         Assert.Equal(("Beta", "40", "5"), (s.Do("show AdminProductListView.edit_medname"), s.Do("show AdminProductListView.edit_Qty"), s.Do("show AdminProductListView.edit_Buyprice")));
         s.Do("set AdminProductListView.edit_Qty 45");
@@ -170,6 +179,7 @@ public class StockTests
         s.Do("set AdminProductListView.edit_mrp 25");
         s.Do("click AdminProductListView.edit_save_but");
         Assert.Equal("inactive", s.Do("show AdminProductListView.editMedView"));
+        Assert.Equal("1 active 2=Beta 4=45 5=2 6=5 7=B1 8=5 10=" + Day(20), s.Rows("AdminProductListView.listitemsContent")[1]);
         string supplierDb = Path.Combine(s.Persistent, "supplier.db");
         using (var db = new SQLite.SQLiteConnection(supplierDb))
         {
@@ -177,7 +187,8 @@ public class StockTests
             Assert.Equal(("45", 5, "25"), (beta.Quantity, beta.Sold_Tablet, beta.Mrp));
         }
 
-        s.Do("click AdminProductListView.DeleteclickProduct 0");
+        s.Do("set AdminProductListView.SortBy 4");
+        s.Do("press AdminProductListView.listitemsContent/0/12");
         Assert.Equal("active", s.Do("show AdminProductListView.deletealertView"));
         s.Do("click AdminProductListView.DeleteOkBut");
         Assert.Equal("inactive", s.Do("show AdminProductListView.deletealertView"));
@@ -191,6 +202,16 @@ public class StockTests
         s.Do("click AdminProductListView.EditclickProduct 1");
         s.Do("click AdminProductListView.edit_save_but_close");
         Assert.Equal("inactive", s.Do("show AdminProductListView.editMedView"));
+
+        // With Eps deleted, the expired filter keeps no row in either list.
+        s.Do("set AdminProductListView.Meddropdown 1");
+        s.Do("click AdminProductListView.DeleteclickProduct 3");
+        s.Do("click AdminProductListView.DeleteOkBut");
+        Assert.Equal(("", "0"), (Names(s, "AdminProductListView.listitemsContent"), s.Do("show AdminProductListView.totalqty_text")));
+        s.Restart();
+        s.Login().Do("click AppController.productlistviewbut");
+        s.Do("set ProductListView.Meddropdown 1");
+        Assert.Equal(("", "0"), (Names(s, "ProductListView.listitemsContent"), s.Do("show ProductListView.totalqty_text")));
         Assert.Empty(s.Errors);
     }
 
