@@ -175,13 +175,10 @@ public class AdminProductListView : MonoBehaviour
         for (int i = 0; i < Supplier_Details1.Count; i++)
         {
 
-            // This per-iteration copy is what the edit and delete lambdas capture. Capturing i
-            // would bind every button to the final loop value, Supplier_Details1.Count.
+            // This per-iteration copy is the entry the edit and delete buttons are wired to.
             int kkkkk = 0;
             kkkkk = i;
             listItemsDefault = Instantiate(listItems, listitemsContent.transform) as GameObject;
-            // The row carries its entry's index in its name, so sort() can wire its copy the same way.
-            listItemsDefault.name = kkkkk.ToString();
             listItemsDefault.transform.localScale = new Vector3(1f, 1f, 1f);
             listItemsDefault.transform.GetChild(2).GetComponentInChildren<TMP_Text>().text = Supplier_Details1[i].Medicene_Name;
             listItemsDefault.transform.GetChild(3).GetComponentInChildren<TMP_Text>().text = Supplier_Details1[i].GenericName;
@@ -268,18 +265,7 @@ public class AdminProductListView : MonoBehaviour
                 listItemsDefault.transform.GetChild(8).GetComponentInChildren<TMP_Text>().text = Supplier_Details1[i].Sold_Tablet.ToString();
                 listItemsDefault.transform.GetChild(10).GetComponentInChildren<TMP_Text>().text = Supplier_Details1[i].exDate;
 
-                // Edit and delete buttons are wired only when the stored EnableEdit value is
-                // exactly "yes". Otherwise they are hidden, not disabled.
-                if (PlayerPrefs.GetString("EnableEdit") == "yes")
-                {
-                    listItemsDefault.transform.GetChild(11).GetComponent<Button>().onClick.AddListener(() => EditclickProduct(kkkkk));
-                    listItemsDefault.transform.GetChild(12).GetComponent<Button>().onClick.AddListener(() => DeleteclickProduct(kkkkk));
-                }
-                else
-                {
-                    listItemsDefault.transform.GetChild(11).gameObject.SetActive(false);
-                    listItemsDefault.transform.GetChild(12).gameObject.SetActive(false);
-                }
+                EditDeleteButtons(listItemsDefault, kkkkk);
 
                 // Stock value uses the per-tablet cost from child 6, not the selling price. Text
                 // that is not a number leaves sp at 0, so the row adds nothing to the amount.
@@ -497,6 +483,25 @@ public class AdminProductListView : MonoBehaviour
         // Both totals are written once more after the loop, so with no rows kept they show 0.
         totalqty_text.text = totalQty.ToString();
         total_AmountValue.text = totalAmount.ToString();
+    }
+    /// <summary>
+    /// Edit and delete buttons are wired to entry x only when the stored EnableEdit value is
+    /// exactly "yes". Otherwise they are hidden, not disabled. The row carries x in its name, so
+    /// sort() can do the same for its copy.
+    /// </summary>
+    private void EditDeleteButtons(GameObject row, int x)
+    {
+        row.name = x.ToString();
+        if (PlayerPrefs.GetString("EnableEdit") == "yes")
+        {
+            row.transform.GetChild(11).GetComponent<Button>().onClick.AddListener(() => EditclickProduct(x));
+            row.transform.GetChild(12).GetComponent<Button>().onClick.AddListener(() => DeleteclickProduct(x));
+        }
+        else
+        {
+            row.transform.GetChild(11).gameObject.SetActive(false);
+            row.transform.GetChild(12).gameObject.SetActive(false);
+        }
     }
     /// <summary>
     /// x indexes Supplier_Details1, not the on-screen position. The value is remembered in supNum
@@ -734,18 +739,7 @@ public class AdminProductListView : MonoBehaviour
                         listItemsDefault.transform.GetChild(10).GetComponentInChildren<TMP_Text>().text = TempproductAddObj[i].transform.GetChild(10).GetComponentInChildren<TMP_Text>().text;
                         // The copy is wired or hidden as in LoadFromJson, for the same entry. Only
                         // the quantity total is rebuilt while sorting, not the amount total.
-                        int kkkkk = int.Parse(TempproductAddObj[i].name);
-                        listItemsDefault.name = kkkkk.ToString();
-                        if (PlayerPrefs.GetString("EnableEdit") == "yes")
-                        {
-                            listItemsDefault.transform.GetChild(11).GetComponent<Button>().onClick.AddListener(() => EditclickProduct(kkkkk));
-                            listItemsDefault.transform.GetChild(12).GetComponent<Button>().onClick.AddListener(() => DeleteclickProduct(kkkkk));
-                        }
-                        else
-                        {
-                            listItemsDefault.transform.GetChild(11).gameObject.SetActive(false);
-                            listItemsDefault.transform.GetChild(12).gameObject.SetActive(false);
-                        }
+                        EditDeleteButtons(listItemsDefault, int.Parse(TempproductAddObj[i].name));
                         totalQty = q + totalQty;
                         totalqty_text.text = totalQty.ToString();
                         productAddObj.Add(listItemsDefault);
