@@ -955,7 +955,9 @@ public class AppController : MonoBehaviour
 
                     if (request.result == UnityWebRequest.Result.Success)
                     {
-                        uploadText.text = "Uploaded Successfully";
+                        // A failed supplier upload keeps its message.
+                        if (uploadText.text != "Upload failed...")
+                            uploadText.text = "Uploaded Successfully";
                         Debug.Log("File uploaded successfully: " + request.downloadHandler.text);
                     }
                     else

@@ -124,6 +124,7 @@ public class JsonToSqlite : MonoBehaviour
         // The connection opened here only confirms the file can be opened. Callers open their own
         // connections from the returned path.
         var conn = new SQLiteConnection(dbUri, SQLiteOpenFlags.Create | SQLiteOpenFlags.ReadWrite);
+        conn.Close();
         Debug.Log("Final PATH: " + dbUri);
         return dbUri;
         }
@@ -396,14 +397,17 @@ public class JsonToSqlite : MonoBehaviour
             foreach (Supplier_Json item in items.Items)
             {
                 // Add a new patient
-                int patientId = AddPatient(item.supplier_Name, item.invoiceNo, item.Supplier_recei_date, item.invoice_date, item.invoice_Amount);
+                int patientId = AddPatient(connection, item.supplier_Name, item.invoiceNo, item.Supplier_recei_date, item.invoice_date, item.invoice_Amount);
 
                 // Add the medicines for the patient
-                AddMedicinesForPatient(patientId, item);
+                AddMedicinesForPatient(connection, patientId, item);
             }
 
             // Commit the transaction
             connection.Commit();
+            // The JSON file is deleted only once the import committed. A rolled-back invoice file
+            // stays, and is read again on the next start.
+            File.Delete(supplierJsonpath);
             Debug.Log("Data inserted successfully using transactions.");
         }
         catch (System.Exception ex)
@@ -414,18 +418,14 @@ public class JsonToSqlite : MonoBehaviour
         finally
         {
             connection.Close();
-            // This sits in finally, so the JSON file is deleted whether the import committed or
-            // rolled back. A rolled-back invoice file is not read again on a later start.
-            File.Delete(supplierJsonpath);
         }
     }
 
 
     /////
-    int AddPatient(string su_name, string su_invoiceNo, string su_Supplier_recei_date, string su_invoice_date, string su_invoice_Amount)
+    int AddPatient(SQLiteConnection connection, string su_name, string su_invoiceNo, string su_Supplier_recei_date, string su_invoice_date, string su_invoice_Amount)
     {
 
-        SQLiteConnection connection = new SQLiteConnection(supplier_dbPath, SQLiteOpenFlags.Create | SQLiteOpenFlags.ReadWrite);
         connection.Insert(new SupplierData_Detail
         {
             supplier_Name = su_name,
@@ -444,14 +444,10 @@ public class JsonToSqlite : MonoBehaviour
         return id;
     }
 
-    void AddMedicinesForPatient(int patientId, Supplier_Json Pa_medicines)
+    void AddMedicinesForPatient(SQLiteConnection connection, int patientId, Supplier_Json Pa_medicines)
     {
-        SQLiteConnection connection = new SQLiteConnection(supplier_dbPath, SQLiteOpenFlags.Create | SQLiteOpenFlags.ReadWrite);
-
-        // Each invoice's lines get their own transaction on a separate connection. A failure rolls
-        // back only this invoice's lines, and it is swallowed, so the caller's loop goes on to the
-        // next invoice.
-        connection.BeginTransaction();
+        // The invoice's lines go in on the caller's connection, inside its transaction. A failure
+        // is thrown on, so the caller rolls back the whole import.
         try
         {
             foreach (Supplier_med_json item in Pa_medicines.item_detail)
@@ -508,13 +504,12 @@ public class JsonToSqlite : MonoBehaviour
                 connection.Execute("INSERT INTO SupplierData_Medicines_Detail (PatientId, Medicene_Name, Quantity, Price, Mrp, BatchNo, HsnNo, exDate, entryDate, StripNo, BoxNo, TabletNo, FreeStrip, netCost, perTabCost, perTabSPrice, Sold_Tablet, TaxPercent, TaxAmount, GenericName, ManufactureName, AfterDiscTaxAmount, AfterDiscNetAmount) VALUES (?, ?, ?, ?,?, ?, ?, ?,?, ?, ?, ?,?, ?, ?, ?,?, ?, ?, ?,?, ?, ?)", patientId, Medicene_Name, Quantity, Price, Mrp, BatchNo, HsnNo, exDate, entryDate, StripNo, BoxNo, TabletNo, FreeStrip, netCost, perTabCost, perTabSPrice, Sold_Tablet, TaxPercent, TaxAmount, GenericName, ManufactureName, AfterDiscTaxAmount, AfterDiscNetAmount);
             }
 
-            connection.Commit();
             Debug.Log($"Medicines added for Patient ID: {patientId}");
         }
         catch
         {
-            connection.Rollback();
             Debug.LogError("Failed to add medicines for the patient.");
+            throw;
         }
     }
 
@@ -746,6 +741,7 @@ public class JsonToSqlite : MonoBehaviour
        
         try
         {
+            connection.BeginTransaction();
             // Bulk insert PatientsData_Add objects
             foreach ( PatientsData_Add patientsData_Add in items.Items)
             {
@@ -771,20 +767,19 @@ public class JsonToSqlite : MonoBehaviour
                 }
             }
             connection.Commit();
+            // As with the supplier file, the patient JSON is deleted only when the inserts committed.
+            File.Delete(patientjsonPath1);
+            Debug.Log("Data imported successfully.");
         }
-        catch
+        catch (System.Exception ex)
         {
             connection.Rollback();
-            Debug.LogError("Failed to add medicines for the patient.");
+            Debug.LogError("Failed to add medicines for the patient: " + ex.Message);
         }
         finally
         {
             connection.Close();
-            // As with the supplier file, the patient JSON is deleted even when the inserts failed.
-            File.Delete(patientjsonPath1);
         }
-
-        Debug.Log("Data imported successfully.");
     }
 
 
@@ -807,9 +802,8 @@ public class JsonToSqlite : MonoBehaviour
             foreach (var column in connection.Query<TableInfo>(
                 "PRAGMA table_info(" + tableName + ");"))
             {
-                // This comparison is case-sensitive in C#, although SQLite treats column names
-                // case-insensitively.
-                if (column.name == columnName)
+                // SQLite treats column names case-insensitively, so the comparison does too.
+                if (string.Equals(column.name, columnName, System.StringComparison.OrdinalIgnoreCase))
                 {
                     columnExists = true;
                     break;

@@ -171,8 +171,13 @@ public class MainSceneTests
     [Fact]
     public void JsonFilesAreImportedAtStartAndDeleted()
     {
-        // The user's own Data folder, put in place before the first start, holds only the files to import.
-        using var s = new Session();
+        // The working databases refuse one line each, as a failing insert would.
+        using var s = new Session().Login();
+        string supplierDb = Path.Combine(s.Persistent, "supplier.db"), patientsDb = Path.Combine(s.Persistent, "patients.db");
+        void Refuse(string db, string sql) { using var c = new SQLite.SQLiteConnection(db); c.Execute(sql); }
+        Refuse(supplierDb, "CREATE TRIGGER refuse BEFORE INSERT ON SupplierData_Medicines_Detail WHEN NEW.BatchNo = 'B2' BEGIN SELECT RAISE(ABORT, 'refused'); END");
+        Refuse(patientsDb, "CREATE TRIGGER refuse BEFORE INSERT ON Medicines BEGIN SELECT RAISE(ABORT, 'refused'); END");
+        // The user's own Data folder holds only the files to import.
         Directory.Delete(s.Data, true);
         {
             string folder = Path.Combine(Application.dataPath, "SupplierName");
@@ -185,17 +190,28 @@ public class MainSceneTests
         }
         s.Restart();
         s.Login();
+        // A failed import leaves no row behind and keeps its file for the next start.
+        Assert.True(File.Exists(Path.Combine(s.Data, "SupplierName", "PotionData.json")));
+        Assert.True(File.Exists(Path.Combine(s.Data, "SupplierName", "PatientsData.json")));
+        using (var c = new SQLite.SQLiteConnection(supplierDb))
+            Assert.Equal(0, c.ExecuteScalar<int>("SELECT (SELECT COUNT(*) FROM SupplierData_Detail) + (SELECT COUNT(*) FROM SupplierData_Medicines_Detail)"));
+        using (var c = new SQLite.SQLiteConnection(patientsDb))
+            Assert.Equal(0, c.ExecuteScalar<int>("SELECT (SELECT COUNT(*) FROM Patients) + (SELECT COUNT(*) FROM Bills)"));
+        Refuse(supplierDb, "DROP TRIGGER refuse");
+        Refuse(patientsDb, "DROP TRIGGER refuse");
+        s.Restart();
+        s.Login();
         Assert.False(File.Exists(Path.Combine(s.Data, "SupplierName", "PotionData.json")));
         Assert.False(File.Exists(Path.Combine(s.Data, "SupplierName", "PatientsData.json")));
         using var medicines = new SQLite.SQLiteConnection(Path.Combine(s.Persistent, "medicines.db"));
         Assert.Equal("Dolo 650|Micro Labs|Paracetamol", string.Join(";", medicines.Table<Medicine>().ToList().Select(m => m.Name + "|" + m.Manufacturer_Name + "|" + m.Short_Composition1)));
-        using var supplier = new SQLite.SQLiteConnection(Path.Combine(s.Persistent, "supplier.db"));
+        using var supplier = new SQLite.SQLiteConnection(supplierDb);
         SupplierData_Detail invoice = supplier.Table<SupplierData_Detail>().Single();
         Assert.Equal("Medline INV-7 1180", invoice.supplier_Name + " " + invoice.invoiceNo + " " + invoice.invoice_Amount);
         var lines = supplier.Query<SupplierData_Medicines_Detail>("SELECT * FROM SupplierData_Medicines_Detail");
         Assert.Equal(new[] { "B1 100 5 12", "B2 50 0 0" }, lines.Select(l => l.BatchNo + " " + l.Quantity + " " + l.Sold_Tablet + " " + l.TaxPercent));
         Assert.All(lines, l => Assert.Equal(invoice.id, l.PatientId));
-        using var patients = new SQLite.SQLiteConnection(Path.Combine(s.Persistent, "patients.db"));
+        using var patients = new SQLite.SQLiteConnection(patientsDb);
         Patients patient = patients.Query<Patients>("SELECT * FROM Patients").Single();
         Bill_Details2 bill = patients.Query<Bill_Details2>("SELECT * FROM Bills").Single();
         Patient_Med_Details2 line = patients.Query<Patient_Med_Details2>("SELECT * FROM Medicines").Single();
