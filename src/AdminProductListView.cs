@@ -572,6 +572,7 @@ public class AdminProductListView : MonoBehaviour
         // nothing, and no error is raised.
         string query = "UPDATE SupplierData_Medicines_Detail SET Sold_Tablet = ?,Quantity =?, Mrp = ?, perTabCost =?, perTabSPrice = ?, Medicene_Name =?  WHERE id = ?";
         connection1.Execute(query,soldnum,qty, mrp,pertabcost1,pertabsprice1, medicine,SupId);
+        connection1.Close();
         Debug.Log(string.Format("Medicine with ID {0} marked as sold out.", SupId));
     }
     private void MarkSupplierAsDelete(int SupId)
@@ -583,6 +584,7 @@ public class AdminProductListView : MonoBehaviour
         connection1 = new SQLiteConnection(JsonToSqlite.Instance.databasePath("supplier.db"), SQLiteOpenFlags.ReadWrite | SQLiteOpenFlags.Create, false);
         string query = "DELETE FROM SupplierData_Medicines_Detail WHERE id = ?";
         connection1.Execute(query,SupId);
+        connection1.Close();
         Debug.Log(string.Format("Medicine with ID {0} marked as sold out.", SupId));
     }
     public void edit_save_but_close()
@@ -934,7 +936,7 @@ public class AdminProductListView : MonoBehaviour
     {
         SQLiteConnection connection1;
    
-        connection1 = new SQLiteConnection(JsonToSqlite.Instance.databasePath("supplier.db"), SQLiteOpenFlags.ReadWrite | SQLiteOpenFlags.Create, false);
+        using (connection1 = new SQLiteConnection(JsonToSqlite.Instance.databasePath("supplier.db"), SQLiteOpenFlags.ReadWrite | SQLiteOpenFlags.Create, false))
        return  connection1.Query<SupplierData_Medicines_Detail>("SELECT * FROM SupplierData_Medicines_Detail");
 
     }

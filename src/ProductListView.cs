@@ -671,7 +671,7 @@ public class ProductListView : MonoBehaviour
     List<SupplierData_Medicines_Detail> FetchSuppliersMedicine()
     {
         // The Create flag makes a missing supplier.db file be created instead of failing to open.
-        var con = new SQLite4Unity3d.SQLiteConnection(JsonToSqlite.Instance.databasePath("supplier.db"), SQLite4Unity3d.SQLiteOpenFlags.ReadWrite | SQLite4Unity3d.SQLiteOpenFlags.Create, false);
+        using (var con = new SQLite4Unity3d.SQLiteConnection(JsonToSqlite.Instance.databasePath("supplier.db"), SQLite4Unity3d.SQLiteOpenFlags.ReadWrite | SQLite4Unity3d.SQLiteOpenFlags.Create, false))
         return con.Query<SupplierData_Medicines_Detail>("SELECT * FROM SupplierData_Medicines_Detail");
     }
 }
