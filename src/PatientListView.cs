@@ -86,8 +86,8 @@ public class PatientListView : MonoBehaviour
     }
     public void searchPatientnames()
     {
-        // Rewrites the typed text as first letter upper and the rest lower. Name matching is
-        // case-sensitive, so "aNNa" becomes "Anna" before comparing.
+        // Rewrites the typed text as first letter upper and the rest lower, so "aNNa" becomes
+        // "Anna". Matching ignores case.
         if(PatientSearch_Text.text.Length >= 1) //while typing name key to search patient names capitalised values exist
         {
             PatientSearch_Text.text = PatientSearch_Text.text.Substring(0,1).ToUpper() + PatientSearch_Text.text.Substring(1).ToLower(); //The text from the suser has been capitalised , lower for verify any upper key typed.
@@ -139,7 +139,7 @@ public class PatientListView : MonoBehaviour
             if (PatientSearchAddObj[j].transform.GetChild(1).GetComponentInChildren<TMP_Text>().text.Length >= PatientSearch_Text.text.Length)
             {
                 string s = PatientSearchAddObj[j].transform.GetChild(1).GetComponentInChildren<TMP_Text>().text.Substring(0,PatientSearch_Text.text.Length);
-                if(PatientSearch_Text.text == s)
+                if(PatientSearch_Text.text.ToLower() == s.ToLower())
                 {   
                     PatientSearchAddObj[j].SetActive(true);
                     tr = "yes";
@@ -164,7 +164,7 @@ public class PatientListView : MonoBehaviour
                     string s = PatientSearchAddObj[j].transform.GetChild(2).GetComponentInChildren<TMP_Text>().text.Substring(0,PatientSearch_Text.text.Length);
                     Debug.Log("Testda" + PatientSearchAddObj[j].transform.GetChild(2).GetComponentInChildren<TMP_Text>().text);
                     Debug.Log("Testda" + s);
-                    if(PatientSearch_Text.text == s)
+                    if(PatientSearch_Text.text.ToLower() == s.ToLower())
                     {   
                         Debug.Log("mudium");
                         PatientSearchAddObj[j].SetActive(true);
@@ -189,7 +189,7 @@ public class PatientListView : MonoBehaviour
                 if((PatientSearchAddObj[j].transform.GetChild(3).GetComponentInChildren<TMP_Text>().text.Length >= PatientSearch_Text.text.Length))
                 {
                     string s = PatientSearchAddObj[j].transform.GetChild(3).GetComponentInChildren<TMP_Text>().text.Substring(0,PatientSearch_Text.text.Length);
-                    if(PatientSearch_Text.text == s)
+                    if(PatientSearch_Text.text.ToLower() == s.ToLower())
                     {   
                         PatientSearchAddObj[j].SetActive(true);
 
@@ -395,6 +395,7 @@ public class PatientListView : MonoBehaviour
         // deleted BillId. The statements run separately, without a transaction.
         db.Execute("DELETE FROM Medicines WHERE BillId = ?", SupId); // Through Billid prompt deleted
         db.Execute("DELETE FROM Bills WHERE BillId = ?", SupId);
+        db.Close();
         Debug.Log(string.Format("Medicine with ID {0} marked as sold out.",SupId));
     }
 
@@ -405,20 +406,20 @@ public class PatientListView : MonoBehaviour
     /// </summary>
     List<Patients> FetchPatients() // to fetch all patinets details in the list
     {
-        SQLiteConnection _connection = new SQLiteConnection(JsonToSqlite.Instance.databasePath("patients.db"), SQLite4Unity3d.SQLiteOpenFlags.ReadWrite | SQLite4Unity3d.SQLiteOpenFlags.Create, false);
+        using (SQLiteConnection _connection = new SQLiteConnection(JsonToSqlite.Instance.databasePath("patients.db"), SQLite4Unity3d.SQLiteOpenFlags.ReadWrite | SQLite4Unity3d.SQLiteOpenFlags.Create, false))
         return _connection.Query<Patients>("SELECT * FROM Patients");
     }
 
     List<Bill_Details2> FetchBills(int n) // to fetch all Bills purchased by patient using id 
     {
-        SQLiteConnection _connection = new SQLiteConnection(JsonToSqlite.Instance.databasePath("patients.db"), SQLite4Unity3d.SQLiteOpenFlags.ReadWrite | SQLite4Unity3d.SQLiteOpenFlags.Create, false);
+        using (SQLiteConnection _connection = new SQLiteConnection(JsonToSqlite.Instance.databasePath("patients.db"), SQLite4Unity3d.SQLiteOpenFlags.ReadWrite | SQLite4Unity3d.SQLiteOpenFlags.Create, false))
         // The patient id is passed as a bound parameter, not pasted into the SQL text.
         return _connection.Query<Bill_Details2>("SELECT * FROM Bills WHERE PatientId = ?",n);
     }
 
       List<Patient_Med_Details2> FetchBillsMeds(int n) // to fetch all medicines purchased in a single invoice usinf billid
     {
-        SQLiteConnection _connection = new SQLiteConnection(JsonToSqlite.Instance.databasePath("patients.db"), SQLite4Unity3d.SQLiteOpenFlags.ReadWrite | SQLite4Unity3d.SQLiteOpenFlags.Create, false);
+        using (SQLiteConnection _connection = new SQLiteConnection(JsonToSqlite.Instance.databasePath("patients.db"), SQLite4Unity3d.SQLiteOpenFlags.ReadWrite | SQLite4Unity3d.SQLiteOpenFlags.Create, false))
         return _connection.Query<Patient_Med_Details2>("SELECT * FROM Medicines WHERE BillId = ?",n);
     }
 

@@ -567,7 +567,7 @@ public class SalesViewScript : MonoBehaviour
     {
         // Each call opens a new connection. The Create flag turns a missing file into an empty
         // database, and the query then throws because the table does not exist.
-        var db = new SQLiteConnection(JsonToSqlite.Instance.databasePath("patients.db"), SQLiteOpenFlags.ReadWrite | SQLiteOpenFlags.Create);
+        using (var db = new SQLiteConnection(JsonToSqlite.Instance.databasePath("patients.db"), SQLiteOpenFlags.ReadWrite | SQLiteOpenFlags.Create))
         return db.Query<Patients>("SELECT * FROM Patients WHERE PatientId = ?", n);
     }
 
@@ -583,20 +583,21 @@ public class SalesViewScript : MonoBehaviour
         // Both bounds are yyyy-MM-dd strings compared with BillDate by SQLite ordering, so
         // BillDate must use the same layout. If BillDate also carries a time, bills on the end day
         // sort after the bare end date and drop out.
-        return db.Query<Bill_Details2>("SELECT * FROM Bills WHERE BillDate >= ? AND BillDate <= ?", formattedDate, enddate);
+        List<Bill_Details2> bills = db.Query<Bill_Details2>("SELECT * FROM Bills WHERE BillDate >= ? AND BillDate <= ?", formattedDate, enddate);
+        db.Close();
+        return bills;
 
     }
     private List<Bill_Details2> FetchBills1()
     {
-        var db = new SQLiteConnection(JsonToSqlite.Instance.databasePath("patients.db"), SQLiteOpenFlags.ReadWrite | SQLiteOpenFlags.Create);
-        // SQLite's DATE('now') is the UTC date, so near midnight this can differ from the local
-        // date shown in the sales date header.
-        return db.Query<Bill_Details2>("SELECT * FROM Bills WHERE DATE(BillDate) = DATE('now')");
+        using (var db = new SQLiteConnection(JsonToSqlite.Instance.databasePath("patients.db"), SQLiteOpenFlags.ReadWrite | SQLiteOpenFlags.Create))
+        // The local date, as in the sales date header and the bill date.
+        return db.Query<Bill_Details2>("SELECT * FROM Bills WHERE DATE(BillDate) = DATE('now', 'localtime')");
     }
 
     private List<Patient_Med_Details2> FetchBillsMeds(int n)
     {
-        var db = new SQLiteConnection(JsonToSqlite.Instance.databasePath("patients.db"), SQLiteOpenFlags.ReadWrite | SQLiteOpenFlags.Create);
+        using (var db = new SQLiteConnection(JsonToSqlite.Instance.databasePath("patients.db"), SQLiteOpenFlags.ReadWrite | SQLiteOpenFlags.Create))
         // Returns all medicine rows with this BillId. A bill with none adds nothing to the profit
         // or the report.
         return db.Query<Patient_Med_Details2>("SELECT * FROM Medicines WHERE BillId = ?", n);

@@ -398,7 +398,7 @@ public class patientAddScript : MonoBehaviour
     public void patientNameValues()
     {
         // The name is normalised to first letter upper and the rest lower, so "aNNA" becomes
-        // "Anna". Patient search compares prefixes in this same case form.
+        // "Anna". Patient search compares prefixes whatever the case.
         if (Patient_Name_Text.text.Length >= 1)
         {
             Patient_Name_Text.text = Patient_Name_Text.text.Substring(0, 1).ToUpper() + Patient_Name_Text.text.Substring(1).ToLower();
@@ -556,8 +556,8 @@ public class patientAddScript : MonoBehaviour
 
     /// <summary>
     /// Rows are built once, from the patients loaded at Start. Later calls only filter them. A row
-    /// stays visible if the search text is a case-sensitive prefix of the name, the patient number
-    /// or the phone number.
+    /// stays visible if the search text is a prefix of the name, the patient number or the phone
+    /// number, whatever the case.
     /// </summary>
     public void searchPatientnames()
     {
@@ -598,7 +598,7 @@ public class patientAddScript : MonoBehaviour
                 if (PatientSearchAddObj[k].transform.GetChild(1).GetComponentInChildren<TMP_Text>().text.Length >= PatientSearch_Text.text.Length)
                 {
                     string OutText = PatientSearchAddObj[k].transform.GetChild(1).GetComponentInChildren<TMP_Text>().text.Substring(0, PatientSearch_Text.text.Length);
-                    if (PatientSearch_Text.text == OutText)
+                    if (PatientSearch_Text.text.ToLower() == OutText.ToLower())
                     {
                         PatientSearchAddObj[k].SetActive(true);
                         YesNO = "yes";
@@ -617,7 +617,7 @@ public class patientAddScript : MonoBehaviour
                     if (PatientSearchAddObj[k].transform.GetChild(2).GetComponentInChildren<TMP_Text>().text.Length >= PatientSearch_Text.text.Length)
                     {
                         string OutText = PatientSearchAddObj[k].transform.GetChild(2).GetComponentInChildren<TMP_Text>().text.Substring(0, PatientSearch_Text.text.Length);
-                        if (PatientSearch_Text.text == OutText)
+                        if (PatientSearch_Text.text.ToLower() == OutText.ToLower())
                         {
                             PatientSearchAddObj[k].SetActive(true);
                             YesNO = "yes";
@@ -637,7 +637,7 @@ public class patientAddScript : MonoBehaviour
                     if (PatientSearchAddObj[k].transform.GetChild(3).GetComponentInChildren<TMP_Text>().text.Length >= PatientSearch_Text.text.Length)
                     {
                         string OutText = PatientSearchAddObj[k].transform.GetChild(3).GetComponentInChildren<TMP_Text>().text.Substring(0, PatientSearch_Text.text.Length);
-                        if (PatientSearch_Text.text == OutText)
+                        if (PatientSearch_Text.text.ToLower() == OutText.ToLower())
                         {
                             PatientSearchAddObj[k].SetActive(true);
                             YesNO = "yes";
@@ -785,10 +785,13 @@ public class patientAddScript : MonoBehaviour
             // A non-numeric quantity is stored as 0, which still adds a row with a zero total.
             int.TryParse(Quantity_text.text, out QuantitySN);
             QuantityArrayNumber_Add.Add(QuantitySN);
+            // A cleared discount counts as 0, as in AddBill.
+            if (Discount_Text.text == "")
+            {
+                Discount_Text.text = "0";
+            }
             if (PlayerPrefs.GetString("DiscountType") != "NonIndividualStock")
             {
-                // float.Parse throws if Discount_Text is empty or non-numeric. Start and AddBill
-                // set it to "0" only when it is empty.
                 DiscountArrayNumber_Add.Add(float.Parse(Discount_Text.text));
             }
             else
@@ -1038,25 +1041,28 @@ public class patientAddScript : MonoBehaviour
                 saveBut.SetActive(false);
                 savelog.SetActive(true);
                 float totalDiscountAmount = 0;
+                List<int> soldLines = new List<int>();
                 for (int i = 0; i < SupplierArrayNumber_Add.Count; i++)
                 {
                     int itemCount = 0;
                     int.TryParse(med_details[MedArrayNumber_Add[i]].Quantity, out itemCount);
 
-                    // A line is saved and its stock decremented only when the batch's stored
-                    // quantity is at least the quantity billed. Otherwise it is left out of the
-                    // saved bill, but its amount stays in Total_rate.
-                    if (itemCount >= QuantityArrayNumber_Add[i])
+                    // A line is saved and its stock decremented only when the batch's remaining
+                    // quantity (stored quantity less the tablets already sold) is at least the
+                    // quantity billed. Otherwise it is left out of the saved bill, but its amount
+                    // stays in Total_rate.
+                    if (itemCount - med_details[MedArrayNumber_Add[i]].Sold_Tablet >= QuantityArrayNumber_Add[i])
                     {
                         Debug.Log("hhhh");
                         // Sold_Tablet is the cumulative count sold from this batch. The new total,
                         // not the delta, is written to the database.
                         med_details[MedArrayNumber_Add[i]].Sold_Tablet = QuantityArrayNumber_Add[i] + med_details[MedArrayNumber_Add[i]].Sold_Tablet;
                         MarkMedicineAsSoldOut(med_details[MedArrayNumber_Add[i]].id, med_details[MedArrayNumber_Add[i]].Sold_Tablet);
-                        // The tax stored per line is recomputed here using the shared
-                        // Discount_Text percent, even when per-row discounts were used to build
-                        // the bill.
-                        float total_rate = discountcalcReturn(TotalAmountArrayNumber_Add[i]);
+                        soldLines.Add(i);
+                        // The tax stored per line is recomputed here with the discount AddBill
+                        // used for the row: its own percent with per-row discounts, else the
+                        // shared Discount_Text percent.
+                        float total_rate = PlayerPrefs.GetString("DiscountType") == "IndividualStock" ? discountIndividualcalcReturn(TotalAmountArrayNumber_Add[i], DiscountArrayNumber_Add[i]) : discountcalcReturn(TotalAmountArrayNumber_Add[i]);
 
                         float TaxPercent = med_details[MedArrayNumber_Add[i]].TaxPercent;
                         float Taxamount = total_rate - total_rate / (1 + TaxPercent / 100);
@@ -1084,9 +1090,9 @@ public class patientAddScript : MonoBehaviour
                 if (PlayerPrefs.GetInt("PrintOn") == 1)
                 {
 
-                    // On the print path, any exception from printing or saving keeps the screen
-                    // open with Save enabled. Stock counts already written above stay written, so
-                    // retrying adds the sold quantity again.
+                    // On the print path, any exception from printing or saving is logged and keeps
+                    // the screen open with Save enabled. The stock counts written above are given
+                    // back and the bill's lines dropped, so a retry sells each line once.
                     try
                     {
                         if (PlayerPrefs.GetString("PrintModel") == "2")
@@ -1123,6 +1129,15 @@ public class patientAddScript : MonoBehaviour
                     }
                     catch (Exception e)
                     {
+                        Debug.LogError("Bill not saved: " + e);
+                        foreach (int i in soldLines)
+                        {
+                            med_details[MedArrayNumber_Add[i]].Sold_Tablet = med_details[MedArrayNumber_Add[i]].Sold_Tablet - QuantityArrayNumber_Add[i];
+                            MarkMedicineAsSoldOut(med_details[MedArrayNumber_Add[i]].id, med_details[MedArrayNumber_Add[i]].Sold_Tablet);
+                        }
+                        _Temp_Med_Data.Clear();
+                        _BillData.Clear();
+                        _PatientData.Clear();
                         saveBut.SetActive(true);
                     }
                 }
@@ -1226,6 +1241,7 @@ public class patientAddScript : MonoBehaviour
 
         // Update the Sold_Tablet column for the specified medicine id
         db.Execute("UPDATE SupplierData_Medicines_Detail SET Sold_Tablet = ? WHERE id = ?", soldnum, medicineId);
+        db.Close();
 
         Debug.Log(string.Format("Medicine with ID {0} marked as sold out.", medicineId));
     }
@@ -1250,8 +1266,8 @@ public class patientAddScript : MonoBehaviour
         alertView.SetActive(false);
     }
     /// <summary>
-    /// This works on the running total and writes the result straight to Total_rate. int.Parse
-    /// throws if Discount_Text is empty or holds a fraction such as "12.5".
+    /// This works on the running total and writes the result straight to Total_rate. The percent
+    /// may hold a fraction such as "12.5"; an empty field counts as 0.
     /// </summary>
     public void discountcalc()
     {
@@ -1260,10 +1276,12 @@ public class patientAddScript : MonoBehaviour
         // Math.Round returns a new value, so these calls leave res unchanged and the discount
         // keeps full float precision.
         Math.Round(res, 2);
-        res = res * float.Parse(Discount_Text.text);
+        float percentage = 0.0f;
+        float.TryParse(Discount_Text.text, out percentage);
+        res = res * percentage;
         Math.Round(res, 2);
         res = total_ratef - res;
-        if (int.Parse(Discount_Text.text) == 100)
+        if (percentage == 100)
         {
             res = 0;
         }
@@ -1445,6 +1463,7 @@ public class patientAddScript : MonoBehaviour
         SQLiteConnection db = new SQLiteConnection(JsonToSqlite.Instance.databasePath("supplier.db"), SQLiteOpenFlags.ReadWrite | SQLiteOpenFlags.Create);
 
         List<SupplierData_Detail> medicines = db.Query<SupplierData_Detail>("SELECT * FROM SupplierData_Detail WHERE id = ?", supp_ID);
+        db.Close();
         foreach (SupplierData_Detail med in medicines)
         {
             Debug.Log("Medicine: " + med.supplier_Name);
@@ -1564,6 +1583,7 @@ public class patientAddScript : MonoBehaviour
             }
         }
 
+        db.Close();
         Debug.Log("Data imported successfully.");
     }
 
@@ -1594,6 +1614,7 @@ public class patientAddScript : MonoBehaviour
 
 
 
+        db.Close();
         Debug.Log("Data imported successfully.");
     }
 

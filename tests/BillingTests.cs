@@ -73,6 +73,14 @@ public class BillingTests
         s.Do("set patientAddScript.Quantity_text ");
         s.Do("click patientAddScript.AddMed");
         Assert.Single(s.Rows("patientAddScript.AddbillContent"));
+
+        // A cleared discount counts as 0; a fractional one applies to the total.
+        s.Do("set patientAddScript.Discount_Text ");
+        Line(s, 0, 2);
+        Assert.Equal(("1 active 0=2 1=Dolo 650 2=2027-12-31 3=2 4=30 5=6", "inactive"), (s.Rows("patientAddScript.AddbillContent")[1], s.Do("show patientAddScript.LoadingView")));
+        s.Do("set patientAddScript.Discount_Text 12.5");
+        s.Do("click patientAddScript.discountcalc");
+        Assert.Equal(15.75, Shown(s, "patientAddScript.Total_rate"));
         Assert.Empty(s.Errors);
     }
 
@@ -113,9 +121,14 @@ public class BillingTests
             Assert.Equal(new[] { "Dolo 650 10 25 YES Medline 3 2", "Crocin 5 10 NO Medline 2 1" },
                 lines.Select(l => $"{l.MedicineName} {l.Quantity} {l.Amount} {l.EditedOrNot} {l.SupplierName} {l.TabletSellPrice} {l.TabletBuyPrice}"));
         }
+        Assert.Equal(new[] { "0 active 0=Dolo 650   (Paracetamol)  90", "1 active 0=Crocin   (Paracetamol)  45", "2 active 0=Azee   (Azithromycin)  20" }, s.Rows("patientAddScript.meditemContent"));
+
+        // More tablets than the batch has left: the line is not sold.
+        Line(s, 0, 95);
+        Patient(s, "Ravi", "P2", "777");
+        s.Do("click patientAddScript.save_but");
         using (var supplier = Db(s, "supplier.db"))
             Assert.Equal(new[] { 10, 5, 0, 0 }, supplier.Query<SupplierData_Medicines_Detail>("SELECT * FROM SupplierData_Medicines_Detail").Select(m => m.Sold_Tablet));
-        Assert.Equal(new[] { "0 active 0=Dolo 650   (Paracetamol)  90", "1 active 0=Crocin   (Paracetamol)  45", "2 active 0=Azee   (Azithromycin)  20" }, s.Rows("patientAddScript.meditemContent"));
         Assert.Empty(s.Errors);
     }
 
@@ -127,7 +140,7 @@ public class BillingTests
         Patient(s, "Asha", "P1", "555");
         s.Do("click patientAddScript.save_but");
         Line(s, 2, 1);
-        Patient(s, "Ravi", "P2", "777");
+        Patient(s, "Ravi", "OP2", "777");
         s.Do("click patientAddScript.save_but");
 
         Line(s, 1, 4);
@@ -135,9 +148,12 @@ public class BillingTests
         Assert.Equal(("active", "New Patient"), (s.Do("show patientAddScript.PatientSearchView"), s.Do("show patientAddScript.NewOldPAtient_Text")));
         s.Do("set patientAddScript.PatientSearch_Text 77");
         s.Do("click patientAddScript.searchPatientnames");
-        Assert.Equal(new[] { "0 inactive 1=Asha 2=P1 3=555", "1 active 1=Ravi 2=P2 3=777" }, s.Rows("patientAddScript.PatientSearchContent"));
+        Assert.Equal(new[] { "0 inactive 1=Asha 2=P1 3=555", "1 active 1=Ravi 2=OP2 3=777" }, s.Rows("patientAddScript.PatientSearchContent"));
+        s.Do("set patientAddScript.PatientSearch_Text OP");
+        s.Do("click patientAddScript.searchPatientnames");
+        Assert.Equal("1 active 1=Ravi 2=OP2 3=777", s.Rows("patientAddScript.PatientSearchContent")[1]);
         s.Do("press patientAddScript.PatientSearchContent/1/8");
-        Assert.Equal(("Ravi", "P2", "inactive"), (s.Do("show patientAddScript.Patient_Name_Text"), s.Do("show patientAddScript.Patient_No_Text"), s.Do("show patientAddScript.PatientSearchView")));
+        Assert.Equal(("Ravi", "OP2", "inactive"), (s.Do("show patientAddScript.Patient_Name_Text"), s.Do("show patientAddScript.Patient_No_Text"), s.Do("show patientAddScript.PatientSearchView")));
         s.Do("click patientAddScript.save_but");
 
         using var patients = Db(s, "patients.db");

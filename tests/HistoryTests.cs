@@ -20,7 +20,7 @@ public class HistoryTests
         s.Do("set patientAddScript.Payment_Type_Text G-Pay");
         s.Do("click patientAddScript.save_but");
         BillingTests.Line(s, 0, 1);
-        BillingTests.Patient(s, "Ravi", "P2", "777");
+        BillingTests.Patient(s, "Ravi", "OP2", "777");
         s.Do("click patientAddScript.save_but");
         s.Do("click AppController.patientlistviewbut");
         return s;
@@ -30,11 +30,11 @@ public class HistoryTests
     public void PatientsAreFoundByNameNumberOrPhoneAndShowTheirBillsNewestFirst()
     {
         using Session s = WithHistory();
-        foreach (var (typed, asha, ravi) in new[] { ("as", "active", "inactive"), ("P2", "inactive", "active"), ("55", "active", "inactive") })
+        foreach (var (typed, asha, ravi) in new[] { ("as", "active", "inactive"), ("OP", "inactive", "active"), ("55", "active", "inactive") })
         {
             s.Do("set PatientListView.PatientSearch_Text " + typed);
             s.Do("click PatientListView.searchPatientnames");
-            Assert.Equal(new[] { $"0 {asha} 1=Asha 2=P1 3=555", $"1 {ravi} 1=Ravi 2=P2 3=777" }, s.Rows("PatientListView.PatientSearchContent"));
+            Assert.Equal(new[] { $"0 {asha} 1=Asha 2=P1 3=555", $"1 {ravi} 1=Ravi 2=OP2 3=777" }, s.Rows("PatientListView.PatientSearchContent"));
         }
 
         s.Do("press PatientListView.PatientSearchContent/0/8");

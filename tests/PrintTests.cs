@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -18,12 +19,23 @@ public class PrintTests
         return s;
     }
 
-    static (string text, float width, float height) SaveAndRead(Session s)
+    static (string text, float width, float height) SaveAndRead(Session s, bool noPrintServiceAtFirst = false)
     {
         s.Do("set patientAddScript.Discount_Text 10");
         BillingTests.Line(s, 0, 10);
         BillingTests.Patient(s, "Asha", "P1", "555");
         s.Do("set patientAddScript.doctorName Dr Rao");
+        if (noPrintServiceAtFirst)
+        {
+            // Printing fails: no tablet is sold and Save can be pressed again.
+            string path = Environment.GetEnvironmentVariable("PATH");
+            Environment.SetEnvironmentVariable("PATH", s.Dir);
+            try { s.Do("click patientAddScript.save_but"); }
+            finally { Environment.SetEnvironmentVariable("PATH", path); }
+            Assert.Equal(("active", 0), (s.Do("show patientAddScript.saveBut"), SoldTablets(s)));
+            foreach (string pdf in Pdf.In(s.Data))
+                File.Delete(pdf);
+        }
         s.Do("click patientAddScript.save_but");
         using (var patients = new SQLite.SQLiteConnection(Path.Combine(s.Persistent, "patients.db")))
             Assert.Equal(27f, patients.Query<Bill_Details2>("SELECT * FROM Bills").Single().TotalAmount);
@@ -31,11 +43,18 @@ public class PrintTests
         return Pdf.Read(Pdf.In(s.Data).Single());
     }
 
+    static int SoldTablets(Session s)
+    {
+        using var supplier = new SQLite.SQLiteConnection(Path.Combine(s.Persistent, "supplier.db"));
+        return supplier.ExecuteScalar<int>("SELECT SUM(Sold_Tablet) FROM SupplierData_Medicines_Detail");
+    }
+
     [Fact]
     public void BillModelOnePrintsAReceipt()
     {
         using Session s = WithClinic();
-        var (text, width, height) = SaveAndRead(s);
+        var (text, width, height) = SaveAndRead(s, noPrintServiceAtFirst: true);
+        Assert.Equal(10, SoldTablets(s));
         Assert.Equal((297f, 420f), (width, height));
         Assert.Equal("City Care\n4 Main Road | Phone: 0471 222\n \nPRODUCT NAME\nQUANTITY     RATE\n----------------------------------------------------------\n1. Dolo 650\nx 10                    30\n"
             + "______________________________________\nGross Amount       30 INR\nDiscount        -3 INR\nGST/Tax        2.89 INR\nNet Amount         27 INR", text);
