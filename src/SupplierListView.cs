@@ -63,10 +63,9 @@ public class SupplierListView : MonoBehaviour
 
 	private List<SupplierData_Detail> FetchSupplierDetails()
 	{
-		var db = new SQLiteConnection(JsonToSqlite.Instance.databasePath("supplier.db"), SQLiteOpenFlags.ReadWrite | SQLiteOpenFlags.Create, false);
-		// Compares only year and month. SQLite's 'now' is UTC, so near a month boundary this can
-		// differ from local time.
-		return db.Query<SupplierData_Detail>("SELECT * FROM SupplierData_Detail WHERE strftime('%Y-%m',Supplier_recei_date) = strftime('%Y-%m', 'now');");
+		using (var db = new SQLiteConnection(JsonToSqlite.Instance.databasePath("supplier.db"), SQLiteOpenFlags.ReadWrite | SQLiteOpenFlags.Create, false))
+		// Compares only year and month, against the local date.
+		return db.Query<SupplierData_Detail>("SELECT * FROM SupplierData_Detail WHERE strftime('%Y-%m',Supplier_recei_date) = strftime('%Y-%m', 'now', 'localtime');");
 
 	}
 	public void SupplierDetails()
@@ -148,6 +147,8 @@ public class SupplierListView : MonoBehaviour
 
 		// Bounds are compared as text, so they must share the stored date format to order
 		// correctly.
-		return db.Query<SupplierData_Detail>("SELECT * FROM SupplierData_Detail WHERE Supplier_recei_date >= ? AND Supplier_recei_date <= ?", st, enddate);
+		List<SupplierData_Detail> suppliers = db.Query<SupplierData_Detail>("SELECT * FROM SupplierData_Detail WHERE Supplier_recei_date >= ? AND Supplier_recei_date <= ?", st, enddate);
+		db.Close();
+		return suppliers;
 	}
 }

@@ -171,9 +171,13 @@ public class productAddView : MonoBehaviour
             if(Cal_invoice_amount == 0){
                 float.TryParse(netCost_text.text, out Cal_invoice_amount);
             }
-            // The tax is taken out of a tax-inclusive amount. For example, 118 at 18% gives 118 -
-            // 118/1.18 = 18.
-            Cal_tax_text = Cal_invoice_amount - (Cal_invoice_amount /( 1+(TaxPercent/100)));
+            // The tax is taken out of a tax-inclusive amount (118 at 18% gives 118 - 118/1.18 =
+            // 18), or added on top of one without it (100 at 18% gives 18), as in CreateList.
+            if(PlayerPrefs.GetInt("IncludeSupTax") == 0){
+                Cal_tax_text = Cal_invoice_amount - (Cal_invoice_amount /( 1+(TaxPercent/100)));
+            }else{
+                Cal_tax_text = Cal_invoice_amount /100* TaxPercent;
+            }
 
             Debug.Log("Tax: " +Cal_tax_text.ToString()+ "  "+ Cal_invoice_amount.ToString()+"  "+ TaxPercent.ToString());
 
@@ -295,9 +299,9 @@ public class productAddView : MonoBehaviour
 
             float tempTaxPercent = _TempItemData[i].TaxPercent;
 
-            // In inclusive mode the tax is extracted and stored on the line. For example, 112 at
-            // 12% gives 12. Otherwise the tax is added on top (100 at 12% gives 12) and only
-            // counted in the total, so AfterDiscTaxAmount stays as it was.
+            // In inclusive mode the tax is extracted from the line. For example, 112 at 12% gives
+            // 12. Otherwise the tax is added on top (100 at 12% gives 12). Either is stored on the
+            // line and counted in the total.
             if(PlayerPrefs.GetInt("IncludeSupTax") == 0){
                 float Cal_tax_text = Cal_invoice_amount - (Cal_invoice_amount /( 1+(tempTaxPercent/100)));
 
@@ -306,6 +310,7 @@ public class productAddView : MonoBehaviour
                 temptax = temptax + Cal_tax_text;
             }else{
                 float tempTax_text =  Cal_invoice_amount /100* tempTaxPercent;
+                _TempItemData[i].AfterDiscTaxAmount = tempTax_text;
                 temptax = temptax + tempTax_text;
             }
             TotalTax_text.text = temptax.ToString();
@@ -329,6 +334,7 @@ public class productAddView : MonoBehaviour
     /// shortened list again. The drafts are then saved with the recomputed invoice amount.
     /// </summary>
     public void Deleteclickproduct(int d){
+        tempTotaltax = tempTotaltax - _TempItemData[d].TaxAmount;
         _TempItemData.RemoveAt(d);
         CreateList();
 
@@ -712,6 +718,7 @@ public class productAddView : MonoBehaviour
             SceneManager.LoadScene(1);
         }else{
             debuglog1.text = "Not Saved, Please Try Again";
+            saveBut.SetActive(true);
         }
     }
     /// <summary>
@@ -927,7 +934,7 @@ public class productAddView : MonoBehaviour
         // spliced into the SQL.
         mediName = mediName + "%";
         
-        SQLiteConnection _connection= new SQLiteConnection(JsonToSqlite.Instance.databasePath("medicines.db"),SQLiteOpenFlags.ReadWrite | SQLiteOpenFlags.Create);
+        using (SQLiteConnection _connection= new SQLiteConnection(JsonToSqlite.Instance.databasePath("medicines.db"),SQLiteOpenFlags.ReadWrite | SQLiteOpenFlags.Create))
         // Query matching medicines from the database
         return _connection.Query<Medicine>("SELECT * FROM Medicine WHERE Name LIKE ? LIMIT 50", mediName);
     }
@@ -936,7 +943,7 @@ public class productAddView : MonoBehaviour
     {
         // Wrapping in % makes this a contains search on either composition column.
         mediName = "%"+mediName+"%";
-        SQLiteConnection _connection= new SQLiteConnection(JsonToSqlite.Instance.databasePath("medicines.db"),SQLiteOpenFlags.ReadWrite | SQLiteOpenFlags.Create);
+        using (SQLiteConnection _connection= new SQLiteConnection(JsonToSqlite.Instance.databasePath("medicines.db"),SQLiteOpenFlags.ReadWrite | SQLiteOpenFlags.Create))
         // Query matching medicines from the database
         return _connection.Query<Medicine>("SELECT * FROM Medicine WHERE Short_Composition1 LIKE ? OR Short_Composition2 LIKE ? LIMIT 50", mediName, mediName);
     }
@@ -957,6 +964,7 @@ public class productAddView : MonoBehaviour
         {
             Debug.Log("Record already exists.");
         }
+        _connection.Close();
     }
 
 /// <summary>
@@ -994,17 +1002,16 @@ private string CreateAndPopulateSupplier_DatabaseWithTransaction(SupplierData it
         _connection.BeginTransaction();
 
         // Insert the patient and medicines within the transaction
-        int PatientId = AddPatient(items.supplier_Name, items.invoiceNo, items.Supplier_recei_date, items.invoice_date, items.invoice_Amount, items.supp_payment);
-        // AddPatient and AddMedicinesForPatient each open their own connection and transaction on
-        // supplier.db.
-        string temp1 = AddMedicinesForPatient(PatientId, items);
+        int PatientId = AddPatient(_connection, items.supplier_Name, items.invoiceNo, items.Supplier_recei_date, items.invoice_date, items.invoice_Amount, items.supp_payment);
+        // AddPatient and AddMedicinesForPatient work on this connection, inside this transaction.
+        string temp1 = AddMedicinesForPatient(_connection, PatientId, items);
 
         // Commit the transaction if successful
         _connection.Commit();
         Debug.Log("Data inserted successfully using transactions.");
 
-        // A failure inside AddMedicinesForPatient is caught there, so this branch only sees the
-        // returned text.
+        // A failure inside AddMedicinesForPatient is thrown on to the catch below, which rolls
+        // back the invoice with its lines.
         if (temp1 == "SuccessDone")
             temp = "Success";
         else 
@@ -1026,12 +1033,11 @@ private string CreateAndPopulateSupplier_DatabaseWithTransaction(SupplierData it
     return temp;
 }
 
-private int AddPatient(string su_name, string su_invoiceNo, string su_Supplier_recei_date, string su_invoice_date, string su_invoice_Amount, string sup_payment_status)
+private int AddPatient(SQLiteConnection _connection, string su_name, string su_invoiceNo, string su_Supplier_recei_date, string su_invoice_date, string su_invoice_Amount, string sup_payment_status)
 {
     // A null payment status is stored as "".
     sup_payment_status = nullchecker(sup_payment_status);
 
-    SQLiteConnection _connection= new SQLiteConnection(JsonToSqlite.Instance.databasePath("supplier.db"),SQLiteOpenFlags.ReadWrite | SQLiteOpenFlags.Create);
     _connection.Insert(new SupplierData_Detail(){supplier_Name = su_name, invoiceNo = su_invoiceNo, Supplier_recei_date = su_Supplier_recei_date, invoice_date = su_invoice_date, invoice_Amount = su_invoice_Amount, payment_type = sup_payment_status});
     // last_insert_rowid is per connection, so it must run on the same connection that did the
     // insert.
@@ -1040,12 +1046,9 @@ private int AddPatient(string su_name, string su_invoiceNo, string su_Supplier_r
     return PatientId;
 }
 
-private string AddMedicinesForPatient(int patientId, SupplierData Pa_medicines)
+private string AddMedicinesForPatient(SQLiteConnection _connection, int patientId, SupplierData Pa_medicines)
 {
     string temp = "";
-    SQLiteConnection _connection= new SQLiteConnection(JsonToSqlite.Instance.databasePath("supplier.db"),SQLiteOpenFlags.ReadWrite | SQLiteOpenFlags.Create);
-_connection.BeginTransaction();
-
 try
     {
         foreach (var Medicine in Pa_medicines.item_detail)
@@ -1080,21 +1083,17 @@ try
             // Parameter order must match the column list exactly: 23 columns, 23 placeholders.
             _connection.Execute("INSERT INTO SupplierData_Medicines_Detail (PatientId, Medicene_Name, Quantity, Price, Mrp, BatchNo, HsnNo, exDate, entryDate, StripNo, BoxNo, TabletNo, FreeStrip, netCost, perTabCost, perTabSPrice, Sold_Tablet, TaxPercent, TaxAmount, GenericName, ManufactureName, AfterDiscTaxAmount, AfterDiscNetAmount) VALUES (?, ?, ?, ?,?, ?, ?, ?,?, ?, ?, ?,?, ?, ?, ?,?, ?, ?, ?,?, ?, ?)", patientId, medicene_Name, Quantity, Price, Mrp, BatchNo, HsnNo, exDate, entryDate, StripNo, BoxNo, TabletNo, FreeStrip, netCost, perTabCost, perTabSPrice, Sold_Tablet, TaxPercent, TaxAmount, GenericName1, ManufactureName1, AfterDiscTaxAmount, AfterDiscNetAmount);
         }
-        _connection.Commit();
         Debug.Log($"Medicines added for Patient ID: {patientId}");
         temp = "Success";
     }
     catch
     {
-        // Any failed insert rolls back every line of this invoice.
-        _connection.Rollback();
+        // Any failed insert is thrown on, so the caller rolls back the invoice and every line.
         Debug.LogError("Failed to add medicines for the patient.");
-        temp = "Error";
+        throw;
     }
     finally
     {
-        // Ensure the connection is properly closed
-        _connection.Close();
         temp = temp + "Done";
     }
 

@@ -50,6 +50,7 @@ public class PurchaseTests
         AddLine(s, "Crocin", "50", "500", "20", "C1", "2027-06-30", "5");
         Assert.Equal("1458", s.Do("show productAddView.invoice_Amount"));
         Assert.Equal(143.46, Math.Round(double.Parse(s.Do("show productAddView.TotalTax_text")), 2));
+        Assert.Equal(25f, FileHandler.ReadListFromJSON<Item_details>("TempProductAutoSave.json")[1].TaxAmount);
         s.Do("set productAddView.Discount_Text 2.5");
         s.Do("press productAddView.listitemsContent/1/24");
         Assert.Equal(("1092", 1), (s.Do("show productAddView.invoice_Amount"), s.Rows("productAddView.listitemsContent").Length));
@@ -108,11 +109,20 @@ public class PurchaseTests
     {
         using Session s = AtPurchaseView();
         AddLine(s, "Dolo 650", "100", "1000", "30", "B1", "2027-12-31", "12");
+        string supplierDb = Path.Combine(s.Persistent, "supplier.db");
+        void Refuse(string sql) { using var c = new SQLite.SQLiteConnection(supplierDb); c.Execute(sql); }
+        // The database refuses the line, as a failing insert would: nothing is kept, and the draft stays.
+        Refuse("CREATE TRIGGER refuse BEFORE INSERT ON SupplierData_Medicines_Detail BEGIN SELECT RAISE(ABORT, 'refused'); END");
+        s.Do("click productAddView.save");
+        Assert.Equal(("Not Saved, Please Try Again", 1), (s.Do("show productAddView.debuglog1"), s.Rows("productAddView.listitemsContent").Length));
+        using (var c = new SQLite.SQLiteConnection(supplierDb))
+            Assert.Empty(c.Table<SupplierData_Detail>().ToList());
+        Refuse("DROP TRIGGER refuse");
         s.Do("click productAddView.save");
         Assert.Empty(s.Rows("productAddView.listitemsContent"));
         Assert.Equal("", s.Do("show productAddView.supplierName"));
 
-        using var supplier = new SQLite.SQLiteConnection(Path.Combine(s.Persistent, "supplier.db"));
+        using var supplier = new SQLite.SQLiteConnection(supplierDb);
         SupplierData_Detail invoice = supplier.Table<SupplierData_Detail>().Single();
         Assert.Equal("Medline INV-1 1000", invoice.supplier_Name + " " + invoice.invoiceNo + " " + invoice.invoice_Amount);
         SupplierData_Medicines_Detail line = supplier.Query<SupplierData_Medicines_Detail>("SELECT * FROM SupplierData_Medicines_Detail").Single();
