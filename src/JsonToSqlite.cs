@@ -38,7 +38,7 @@ public class JsonToSqlite : MonoBehaviour
        
 
         // The same PotionData.json is read twice. This first pass takes only the medicine names
-        // for the catalog, and the second pass below deletes the file when it finishes, so this
+        // for the catalog, and the second pass below deletes the file once it commits, so this
         // pass must stay first.
         string supplierjsonPath = Path.Combine(Application.dataPath + "/SupplierName/", "PotionData.json");
 
