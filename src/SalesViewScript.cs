@@ -573,7 +573,7 @@ public class SalesViewScript : MonoBehaviour
 
     private List<Bill_Details2> FetchBills(DateTime startdate, string enddate)
     {
-        var db = new SQLiteConnection(JsonToSqlite.Instance.databasePath("patients.db"), SQLiteOpenFlags.ReadWrite | SQLiteOpenFlags.Create);
+        using var db = new SQLiteConnection(JsonToSqlite.Instance.databasePath("patients.db"), SQLiteOpenFlags.ReadWrite | SQLiteOpenFlags.Create);
         Debug.Log("StartDate: " + startdate);
         Debug.Log("EndDate: " + enddate);
 
@@ -583,9 +583,7 @@ public class SalesViewScript : MonoBehaviour
         // Both bounds are yyyy-MM-dd strings compared with BillDate by SQLite ordering, so
         // BillDate must use the same layout. If BillDate also carries a time, bills on the end day
         // sort after the bare end date and drop out.
-        List<Bill_Details2> bills = db.Query<Bill_Details2>("SELECT * FROM Bills WHERE BillDate >= ? AND BillDate <= ?", formattedDate, enddate);
-        db.Close();
-        return bills;
+        return db.Query<Bill_Details2>("SELECT * FROM Bills WHERE BillDate >= ? AND BillDate <= ?", formattedDate, enddate);
 
     }
     private List<Bill_Details2> FetchBills1()

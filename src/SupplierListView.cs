@@ -136,7 +136,7 @@ public class SupplierListView : MonoBehaviour
 	}
 	private List<SupplierData_Detail> FetchSpecificSupplier(DateTime startdate, String enddate)
 	{
-		var db = new SQLiteConnection(JsonToSqlite.Instance.databasePath("supplier.db"), SQLiteOpenFlags.ReadWrite | SQLiteOpenFlags.Create, false);
+		using var db = new SQLiteConnection(JsonToSqlite.Instance.databasePath("supplier.db"), SQLiteOpenFlags.ReadWrite | SQLiteOpenFlags.Create, false);
 		Debug.Log("StartDate: " + startdate.ToString());
 		Debug.Log("EndDate: " + enddate);
 
@@ -147,8 +147,6 @@ public class SupplierListView : MonoBehaviour
 
 		// Bounds are compared as text, so they must share the stored date format to order
 		// correctly.
-		List<SupplierData_Detail> suppliers = db.Query<SupplierData_Detail>("SELECT * FROM SupplierData_Detail WHERE Supplier_recei_date >= ? AND Supplier_recei_date <= ?", st, enddate);
-		db.Close();
-		return suppliers;
+		return db.Query<SupplierData_Detail>("SELECT * FROM SupplierData_Detail WHERE Supplier_recei_date >= ? AND Supplier_recei_date <= ?", st, enddate);
 	}
 }
