@@ -118,12 +118,12 @@ public class SalesViewScript : MonoBehaviour
     void PayDropdownItemSelected(TMP_Dropdown drop)
     {
         PayIndex = drop.value;
-        // Type 1 reloads today's bills and type 2 reloads the period chosen in Salesdropdown. With
+        // Type 1 reloads the picked date range and type 2 the period chosen in Salesdropdown. With
         // type 0 the index is only stored and applies at the next rebuild.
         if (typeOfSaleIndex == 1)
         {
 
-            pateintDetails();
+            specificDate(0);
 
         }
         else if (typeOfSaleIndex == 2)
@@ -389,6 +389,7 @@ public class SalesViewScript : MonoBehaviour
                 // On day 17, for example, this covers days 1 to 17 of the current month, both
                 // inclusive. The end date comes from the local-time strings built above.
                 Bills_Details2 = FetchBills(firstDayOfMonth, yearText + "-" + monthText + "-" + dayText);
+                saleDate.text = "Sales Date :" + firstDayOfMonth.ToString("yyyy-MM-dd") + " to " + yearText + "-" + monthText + "-" + dayText;
             }
             else
             {
@@ -409,6 +410,7 @@ public class SalesViewScript : MonoBehaviour
                 DateTime lastDayOfPreceeding = endday.AddDays(-1);
                 string lastDayOfPreceedingTopass = lastDayOfPreceeding.ToString("yyyy-MM-dd");
                 Bills_Details2 = FetchBills(firstDayOfPreceedingMonth, lastDayOfPreceedingTopass);
+                saleDate.text = "Sales Date :" + firstDayOfPreceedingMonth.ToString("yyyy-MM-dd") + " to " + lastDayOfPreceedingTopass;
             }
 
             Debug.Log("nn");

@@ -70,9 +70,9 @@ public class SalesTests
         Assert.Equal("Sales Date :" + TwoMonthsAgo, s.Do("show SalesViewScript.saleDate"));
 
         s.Do("set SalesViewScript.PayDropDown 1");
-        Assert.Equal("22 / 22 / 12", Listed(s));
+        Assert.Equal("10 / 10 / 5", Listed(s));
         s.Do("set SalesViewScript.PayDropDown 2");
-        Assert.Equal("30 / 30 / 10", Listed(s));
+        Assert.Equal("15 / 15 / 5", Listed(s));
         Assert.Empty(s.Errors);
     }
 
