@@ -151,6 +151,11 @@ public class Example : MonoBehaviour
     }
     public void Addbutton()
     {
+        // With no item files loaded there is no price to add.
+        if (pricelist.Count == 0)
+        {
+            return;
+        }
         int.TryParse(iteminput.text, out itemNum);
         int itemPrice;
         int.TryParse(pricelist[AgedropDown.value], out itemPrice);
