@@ -26,12 +26,12 @@ public class login : MonoBehaviour
     {
 
         Debug.Log(usernameText.text);
-        // Hiding the button blocks repeat clicks; scene 1 is loaded without waiting for
-        // LoadCoroutine.
+        // Hiding the button blocks repeat clicks while scene 1 loads in the background; this
+        // scene stays until then, so LoadCoroutine shows the message if that takes over 3 seconds.
         loginButOBJ.SetActive(false);
 
         StartCoroutine(LoadCoroutine());
-        SceneManager.LoadScene(1);
+        SceneManager.LoadSceneAsync(1);
     }
 
     IEnumerator LoadCoroutine()

@@ -170,5 +170,12 @@ namespace UnityEngine.SceneManagement
     {
         /// <summary>At the end of the frame the scene is destroyed and build index sceneBuildIndex built.</summary>
         public static void LoadScene(int sceneBuildIndex) => Engine.RequestScene(sceneBuildIndex);
+
+        /// <summary>As LoadScene: the stand-in builds a scene within the frame, so the load is done at once.</summary>
+        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex)
+        {
+            Engine.RequestScene(sceneBuildIndex);
+            return new AsyncOperation();
+        }
     }
 }
