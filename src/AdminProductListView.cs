@@ -176,8 +176,7 @@ public class AdminProductListView : MonoBehaviour
         {
 
             // This per-iteration copy is the entry the edit and delete buttons are wired to.
-            int kkkkk = 0;
-            kkkkk = i;
+            int entry = i;
             listItemsDefault = Instantiate(listItems, listitemsContent.transform) as GameObject;
             listItemsDefault.transform.localScale = new Vector3(1f, 1f, 1f);
             listItemsDefault.transform.GetChild(2).GetComponentInChildren<TMP_Text>().text = Supplier_Details1[i].Medicene_Name;
@@ -265,7 +264,7 @@ public class AdminProductListView : MonoBehaviour
                 listItemsDefault.transform.GetChild(8).GetComponentInChildren<TMP_Text>().text = Supplier_Details1[i].Sold_Tablet.ToString();
                 listItemsDefault.transform.GetChild(10).GetComponentInChildren<TMP_Text>().text = Supplier_Details1[i].exDate;
 
-                EditDeleteButtons(listItemsDefault, kkkkk);
+                EditDeleteButtons(listItemsDefault, entry);
 
                 // Stock value uses the per-tablet cost from child 6, not the selling price. Text
                 // that is not a number leaves sp at 0, so the row adds nothing to the amount.

@@ -113,8 +113,7 @@ public class PatientListView : MonoBehaviour
 
                 // Each loop pass gets its own copy of the index for the lambda. Capturing i
                 // directly would hand every button the final value of i.
-                int x = 0;
-                x = i;
+                int x = i;
                 // The index points into Patients_Details1, so that list must keep the same order
                 // as the rows.
                 PatientSearchItemDefault.transform.GetChild(8).GetComponent<Button>().onClick.AddListener(() => EditclickPatient(x)); // x to button eventlistener for use patient index value during clicking
@@ -238,8 +237,7 @@ public class PatientListView : MonoBehaviour
 
             // Copy of c for the button lambdas. It indexes Bills_Details2, not the on-screen
             // position.
-            int x = 0;
-            x = c;
+            int x = c;
             PatientBillItemDefault = Instantiate(PatientBillItem, PatientBillContent.transform, false);
             PatientBillItemDefault.transform.localScale = new Vector3(1, 1, 1);
 

@@ -78,8 +78,7 @@ public class jsonReadWrite : MonoBehaviour
 
             // Copied into a loop-body local so each listener captures its own id rather than the
             // shared loop variable.
-            int indexNumber = 0;
-            indexNumber = x;
+            int indexNumber = x;
             listItemsDefault.transform.GetChild(2).GetComponent<Button>().onClick.AddListener(() => EditButton(indexNumber));
 
             leader11.Add(listItemsDefault);

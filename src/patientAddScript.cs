@@ -577,11 +577,10 @@ public class patientAddScript : MonoBehaviour
                 PatientSearchItemDefault.transform.GetChild(3).GetComponentInChildren<TMP_Text>().text = Patients_Details1[i].PhoneNo;
                 PatientSearchItemDefault.transform.GetChild(10).GetComponentInChildren<TMP_Text>().text = Patients_Details1[i].Address;
 
-                int XYZ = 0;
-                XYZ = i;
-                // XYZ is copied per iteration so each listener keeps its own index, rather than
+                int patientIndex = i;
+                // patientIndex is copied per iteration so each listener keeps its own index, rather than
                 // sharing the loop variable.
-                PatientSearchItemDefault.transform.GetChild(8).GetComponent<Button>().onClick.AddListener(() => EditclickPatient(XYZ));
+                PatientSearchItemDefault.transform.GetChild(8).GetComponent<Button>().onClick.AddListener(() => EditclickPatient(patientIndex));
                 PatientSearchAddObj.Add(PatientSearchItemDefault);
 
 
@@ -734,31 +733,29 @@ public class patientAddScript : MonoBehaviour
             medItemsDefault.transform.localScale = new Vector3(1f, 1f, 1f);
 
             medItemsDefault.transform.GetChild(0).GetChild(0).GetComponentInChildren<TMP_Text>().text = c[i];
-            int XYZ = 0;
-            int XYZ1 = 0;
-            XYZ = SupplierArrayNumber[i];
-            XYZ1 = MedArrayNumber[i];
+            int supplierIndex = SupplierArrayNumber[i];
+            int medIndex = MedArrayNumber[i];
             Debug.Log("  " + SupplierArrayNumber[i].ToString() + "  " + MedArrayNumber[i].ToString());
             // SupplierArrayNumber and MedArrayNumber must be at least as long as c and aligned
             // with it. Both are filled alongside MedAddObj1.
-            medItemsDefault.transform.GetChild(0).GetChild(1).GetComponent<Button>().onClick.AddListener(() => Editclick(XYZ, XYZ1));
+            medItemsDefault.transform.GetChild(0).GetChild(1).GetComponent<Button>().onClick.AddListener(() => Editclick(supplierIndex, medIndex));
             MedAddObj.Add(medItemsDefault);
 
 
         }
     }
 
-    public void Editclick(int bb, int cc)
+    public void Editclick(int supplierIndex, int medIndex)
     {
-        Debug.Log("Everbody  " + bb.ToString() + " " + cc.ToString());
-        Debug.Log("Everbody  " + med_details[cc].Medicene_Name);
+        Debug.Log("Everbody  " + supplierIndex.ToString() + " " + medIndex.ToString());
+        Debug.Log("Everbody  " + med_details[medIndex].Medicene_Name);
 
 
-        StaticMedNameText.text = med_details[cc].Medicene_Name;
+        StaticMedNameText.text = med_details[medIndex].Medicene_Name;
         // The selected medicine is passed to AddMed through PlayerPrefs rather than fields, so it
         // is also persisted to disk.
-        PlayerPrefs.SetInt("SupplierInt", bb);
-        PlayerPrefs.SetInt("ItemDetailInt", cc);
+        PlayerPrefs.SetInt("SupplierInt", supplierIndex);
+        PlayerPrefs.SetInt("ItemDetailInt", medIndex);
 
     }
     public void AddMed()
@@ -849,8 +846,7 @@ public class patientAddScript : MonoBehaviour
             AddbillsDefault.transform.GetChild(2).GetChild(0).GetComponentInChildren<TMP_Text>().text = med_details[MedArrayNumber_Add[i]].exDate;
             AddbillsDefault.transform.GetChild(3).GetChild(0).GetComponentInChildren<TMP_Text>().text = QuantityArrayNumber_Add[i].ToString();
             AddbillsDefault.transform.GetChild(4).GetChild(0).GetComponentInChildren<TMP_Text>().text = med_details[MedArrayNumber_Add[i]].Mrp;
-            int XYZ = 0;
-            XYZ = i;
+            int row = i;
             float dd = 0;
             if (med_details[MedArrayNumber_Add[i]].perTabSPrice != null)
             {
@@ -893,12 +889,12 @@ public class patientAddScript : MonoBehaviour
             TotalAmountArrayNumber_Add.Add(total_rate);
             BillEditedArray.Add(BillEdited);
             AddbillsDefault.transform.GetChild(5).GetChild(0).GetComponentInChildren<TMP_Text>().text = total_rate.ToString();
-            AddbillsDefault.transform.GetChild(6).GetComponent<Button>().onClick.AddListener(() => DeleteclickPatient(XYZ));
-            AddbillsDefault.transform.GetChild(7).GetComponent<Button>().onClick.AddListener(() => Editclickbill(XYZ));
+            AddbillsDefault.transform.GetChild(6).GetComponent<Button>().onClick.AddListener(() => DeleteclickPatient(row));
+            AddbillsDefault.transform.GetChild(7).GetComponent<Button>().onClick.AddListener(() => Editclickbill(row));
             // The closure captures the field AddbillsDefault, not the row being built. By the time
             // the button is clicked, that field holds the last row created, so the row is
-            // identified by XYZ. Confirmclickbill reads the input text again from BillAddObj[xz].
-            AddbillsDefault.transform.GetChild(8).GetChild(1).GetComponent<Button>().onClick.AddListener(() => Confirmclickbill(AddbillsDefault.transform.GetChild(8).gameObject, AddbillsDefault.transform.GetChild(8).GetComponentInChildren<TMP_InputField>().text, SupplierArrayNumber_Add.Count, AddbillsDefault.transform.GetChild(5).GetChild(0).GetComponentInChildren<TMP_Text>().text, XYZ));
+            // identified by row. Confirmclickbill reads the input text again from BillAddObj[row].
+            AddbillsDefault.transform.GetChild(8).GetChild(1).GetComponent<Button>().onClick.AddListener(() => Confirmclickbill(AddbillsDefault.transform.GetChild(8).gameObject, AddbillsDefault.transform.GetChild(8).GetComponentInChildren<TMP_InputField>().text, SupplierArrayNumber_Add.Count, AddbillsDefault.transform.GetChild(5).GetChild(0).GetComponentInChildren<TMP_Text>().text, row));
 
 
             // With "IndividualStock", each row uses its own stored discount percent. Any other
@@ -977,16 +973,16 @@ public class patientAddScript : MonoBehaviour
     /// The d, t, billIndex and rate arguments are not what decides the new amount. rate is
     /// overwritten from the row's own input field.
     /// </summary>
-    public void Confirmclickbill(GameObject d, string t, int billIndex, string rate, int xz)
+    public void Confirmclickbill(GameObject d, string t, int billIndex, string rate, int row)
     {
-        rate = BillAddObj[xz].transform.GetChild(8).GetComponentInChildren<TMP_InputField>().text;
-        Debug.Log("billIndex: " + xz.ToString() + "  " + BillAddObj.Count.ToString());
-        BillAddObj[xz].transform.GetChild(5).GetChild(0).GetComponentInChildren<TMP_Text>().text = rate;
+        rate = BillAddObj[row].transform.GetChild(8).GetComponentInChildren<TMP_InputField>().text;
+        Debug.Log("billIndex: " + row.ToString() + "  " + BillAddObj.Count.ToString());
+        BillAddObj[row].transform.GetChild(5).GetChild(0).GetComponentInChildren<TMP_Text>().text = rate;
         // Edits only accumulate in EditedValues and EditedValuesIndex; they are never replaced in
         // place. AddBill applies them in list order, so a later edit of the same row overrides an
         // earlier one.
         EditedValues.Add(rate);
-        EditedValuesIndex.Add(xz);
+        EditedValuesIndex.Add(row);
         AddBill();
     }
     private bool IsDateFormatValid(string date, string format)

@@ -282,9 +282,8 @@ public class productAddView : MonoBehaviour
 
             // A fresh local for each row lets every delete button capture its own index, not the
             // loop variable.
-            int above = 0;
-            above = i;
-            listItemsDefault.transform.GetChild(24).GetComponent<Button>().onClick.AddListener(delegate { Deleteclickproduct(above); });
+            int row = i;
+            listItemsDefault.transform.GetChild(24).GetComponent<Button>().onClick.AddListener(delegate { Deleteclickproduct(row); });
             
             // The total adds up unrounded discounted amounts. The stored per-line value is rounded
             // to two digits just after.
@@ -485,8 +484,7 @@ public class productAddView : MonoBehaviour
             SupplierlistItemDefault.transform.localScale= new Vector3(1,1,1);//setting scale to 1 for instantiated object
             SupplierlistItemDefault.transform.GetChild(1).GetComponentInChildren<TMP_Text>().text = jsonScript.SupplierName1;
             // A local copy lets each row's click capture its own name.
-            string tempStr;
-            tempStr = jsonScript.SupplierName1;
+            string tempStr = jsonScript.SupplierName1;
             SupplierlistItemDefault.transform.GetChild(2).GetComponent<Button>().onClick.AddListener(()=>{ supplierName.text = tempStr; SupplierScroller.SetActive(false); });
             SupplierAddObj.Add(SupplierlistItemDefault);
         }
@@ -526,8 +524,7 @@ public class productAddView : MonoBehaviour
             ManufaturelistItemDefault = Instantiate(ManufactureItem, ManufactureitemContent.transform, false);
             ManufaturelistItemDefault.transform.localScale= new Vector3(1,1,1);//setting scale to 1 for instantiated object
             ManufaturelistItemDefault.transform.GetChild(1).GetComponentInChildren<TMP_Text>().text = jsonScript.ManufactureName1;
-            string tempStr;
-            tempStr = jsonScript.ManufactureName1;
+            string tempStr = jsonScript.ManufactureName1;
             ManufaturelistItemDefault.transform.GetChild(2).GetComponent<Button>().onClick.AddListener(()=>{ manufactureName.text = tempStr; ManufactureScroller.SetActive(false); });
             ManufactureAddObj.Add(ManufaturelistItemDefault);
         }
@@ -562,8 +559,7 @@ public class productAddView : MonoBehaviour
             listItemsDefault = Instantiate(listItems, listitemsContent.transform, false);
             listItemsDefault.transform.localScale= new Vector3(1,1,1);//setting scale to 1 for instantiated object
             listItemsDefault.transform.GetChild(1).GetComponentInChildren<TMP_Text>().text = jsonScript.ProductName;
-            string tempStr;
-            tempStr = jsonScript.ProductName;
+            string tempStr = jsonScript.ProductName;
             listItemsDefault.transform.GetChild(2).GetComponent<Button>().onClick.AddListener(()=>Editclick(tempStr));
 
             productAddObj.Add(listItemsDefault);
@@ -585,8 +581,7 @@ public class productAddView : MonoBehaviour
             genericlistItemDefault = Instantiate(genericItem, genericitemContent.transform, false);
             genericlistItemDefault.transform.localScale= new Vector3(1,1,1);//setting scale to 1 for instantiated object
             genericlistItemDefault.transform.GetChild(1).GetComponentInChildren<TMP_Text>().text = jsonScript.GenericName1;
-            string tempStr;
-            tempStr = jsonScript.GenericName1;
+            string tempStr = jsonScript.GenericName1;
             genericlistItemDefault.transform.GetChild(2).GetComponent<Button>().onClick.AddListener(()=>EditclickGeneric(tempStr));
             genericAddObj.Add(genericlistItemDefault);
         }
@@ -792,11 +787,10 @@ public class productAddView : MonoBehaviour
                     }
                 
                     tempMednameDefault.transform.GetChild(2).GetComponentInChildren<TMP_Text>().text = _TempDefautMedName1[i].Manufacturer_Name;
-                    // red is the row's position in TempMedName, which clickMedicineAdd uses to
+                    // row is this entry's position in TempMedName, which clickMedicineAdd uses to
                     // read that row's texts back.
-                    int red =0;
-                    red = mm;
-                    tempMednameDefault.transform.GetChild(1).GetComponent<Button>().onClick.AddListener(delegate { clickMedicineAdd(red); });
+                    int row = mm;
+                    tempMednameDefault.transform.GetChild(1).GetComponent<Button>().onClick.AddListener(delegate { clickMedicineAdd(row); });
                     TempMedName.Add(tempMednameDefault);
                     mm++;
                 }
@@ -874,9 +868,8 @@ public class productAddView : MonoBehaviour
                         }else{
                             tempGenericnameDefault.transform.GetChild(0).GetComponentInChildren<TMP_Text>().text = _TempDefautMedName1[i].Short_Composition1 + "+" +_TempDefautMedName1[i].Short_Composition2;
                         }
-                        int red =0;
-                        red = mm;
-                        tempGenericnameDefault.transform.GetChild(1).GetComponent<Button>().onClick.AddListener(delegate { clickGenericAdd(red); });
+                        int row = mm;
+                        tempGenericnameDefault.transform.GetChild(1).GetComponent<Button>().onClick.AddListener(delegate { clickGenericAdd(row); });
                         TempGenName.Add(tempGenericnameDefault);
                         mm++;
                     }
