@@ -168,9 +168,9 @@ public class AdminProductListView : MonoBehaviour
             productAddObj.Remove(item);//it is an satatement to remove all above destroyed
         }
 
-        // Stripe toggle. Only rows that are kept flip it, so the alternating background follows
+        // Only rows that are kept flip the stripe toggle, so the alternating background follows
         // the visible rows rather than the table order.
-        int index = 0;
+        int toggle = 0;
 
         for (int i = 0; i < Supplier_Details1.Count; i++)
         {
@@ -283,15 +283,15 @@ public class AdminProductListView : MonoBehaviour
                     }
                     else
                     {
-                        if (index == 0)
+                        if (toggle == 0)
                         {
                             listItemsDefault.transform.GetChild(1).GetComponentInChildren<Image>().enabled = false;
-                            index = 1;
+                            toggle = 1;
                         }
                         else
                         {
                             listItemsDefault.transform.GetChild(1).GetComponentInChildren<Image>().enabled = true;
-                            index = 0;
+                            toggle = 0;
                         }
                         // Value equals remaining times cost. For example, (100 - 30) * 2.5 adds
                         // 175. Quantity, by contrast, adds the full received q, so the two totals
@@ -310,15 +310,15 @@ public class AdminProductListView : MonoBehaviour
                     // zero or negative.
                     if (remQty <= 0)
                     {
-                        if (index == 0)
+                        if (toggle == 0)
                         {
                             listItemsDefault.transform.GetChild(1).GetComponentInChildren<Image>().enabled = false;
-                            index = 1;
+                            toggle = 1;
                         }
                         else
                         {
                             listItemsDefault.transform.GetChild(1).GetComponentInChildren<Image>().enabled = true;
-                            index = 0;
+                            toggle = 0;
                         }
                         totalAmount += ((q - Supplier_Details1[i].Sold_Tablet) * sp);
                         totalQty = q + totalQty;
@@ -338,15 +338,15 @@ public class AdminProductListView : MonoBehaviour
                     // Expiry keeps every row whose date has passed, whatever stock remains.
                     if (days < 0)
                     {
-                        if (index == 0)
+                        if (toggle == 0)
                         {
                             listItemsDefault.transform.GetChild(1).GetComponentInChildren<Image>().enabled = false;
-                            index = 1;
+                            toggle = 1;
                         }
                         else
                         {
                             listItemsDefault.transform.GetChild(1).GetComponentInChildren<Image>().enabled = true;
-                            index = 0;
+                            toggle = 0;
                         }
                         totalAmount += ((q - Supplier_Details1[i].Sold_Tablet) * sp);
                         totalQty = q + totalQty;
@@ -367,15 +367,15 @@ public class AdminProductListView : MonoBehaviour
                     // are dropped here but kept by the month windows below.
                     if (days >= 0 && remQty > 0)
                     {
-                        if (index == 0)
+                        if (toggle == 0)
                         {
                             listItemsDefault.transform.GetChild(1).GetComponentInChildren<Image>().enabled = false;
-                            index = 1;
+                            toggle = 1;
                         }
                         else
                         {
                             listItemsDefault.transform.GetChild(1).GetComponentInChildren<Image>().enabled = true;
-                            index = 0;
+                            toggle = 0;
                         }
                         totalAmount += ((q - Supplier_Details1[i].Sold_Tablet) * sp);
                         totalQty = q + totalQty;
@@ -396,15 +396,15 @@ public class AdminProductListView : MonoBehaviour
                     // same way.
                     if (days >= 0 && days <= 30)
                     {
-                        if (index == 0)
+                        if (toggle == 0)
                         {
                             listItemsDefault.transform.GetChild(1).GetComponentInChildren<Image>().enabled = false;
-                            index = 1;
+                            toggle = 1;
                         }
                         else
                         {
                             listItemsDefault.transform.GetChild(1).GetComponentInChildren<Image>().enabled = true;
-                            index = 0;
+                            toggle = 0;
                         }
                         totalAmount += ((q - Supplier_Details1[i].Sold_Tablet) * sp);
                         totalQty = q + totalQty;
@@ -422,15 +422,15 @@ public class AdminProductListView : MonoBehaviour
                 {
                     if (days >= 0 && days <= 60)
                     {
-                        if (index == 0)
+                        if (toggle == 0)
                         {
                             listItemsDefault.transform.GetChild(1).GetComponentInChildren<Image>().enabled = false;
-                            index = 1;
+                            toggle = 1;
                         }
                         else
                         {
                             listItemsDefault.transform.GetChild(1).GetComponentInChildren<Image>().enabled = true;
-                            index = 0;
+                            toggle = 0;
                         }
                         totalAmount += ((q - Supplier_Details1[i].Sold_Tablet) * sp);
                         totalQty = q + totalQty;
@@ -448,15 +448,15 @@ public class AdminProductListView : MonoBehaviour
                 {
                     if (days >= 0 && days <= 90)
                     {
-                        if (index == 0)
+                        if (toggle == 0)
                         {
                             listItemsDefault.transform.GetChild(1).GetComponentInChildren<Image>().enabled = false;
-                            index = 1;
+                            toggle = 1;
                         }
                         else
                         {
                             listItemsDefault.transform.GetChild(1).GetComponentInChildren<Image>().enabled = true;
-                            index = 0;
+                            toggle = 0;
                         }
                         totalAmount += ((q - Supplier_Details1[i].Sold_Tablet) * sp);
                         totalQty = q + totalQty;
@@ -603,19 +603,19 @@ public class AdminProductListView : MonoBehaviour
 
             Debug.Log("Unda ");
             // Names are compared in lower case, so case does not affect the order.
-            foreach (var exam in productAddObj.ToList().OrderBy(p => (p.transform.GetChild(2)).GetComponentInChildren<TMP_Text>().text.ToLower()).ToList())
+            foreach (var row in productAddObj.ToList().OrderBy(p => (p.transform.GetChild(2)).GetComponentInChildren<TMP_Text>().text.ToLower()).ToList())
             {
-                Debug.Log("Unda " + (exam.transform.GetChild(2)).GetComponentInChildren<TMP_Text>().text);
-                TempproductAddObj.Add(exam);
+                Debug.Log("Unda " + (row.transform.GetChild(2)).GetComponentInChildren<TMP_Text>().text);
+                TempproductAddObj.Add(row);
             }
 
         }
         else if (SortBy.value == 2)
         {
 
-            foreach (var exam in productAddObj.ToList().OrderByDescending(p => (p.transform.GetChild(2)).GetComponentInChildren<TMP_Text>().text.ToLower()).ToList())
+            foreach (var row in productAddObj.ToList().OrderByDescending(p => (p.transform.GetChild(2)).GetComponentInChildren<TMP_Text>().text.ToLower()).ToList())
             {
-                TempproductAddObj.Add(exam);
+                TempproductAddObj.Add(row);
             }
 
         }
@@ -624,18 +624,18 @@ public class AdminProductListView : MonoBehaviour
 
             // Quantity order parses the displayed received quantity. An empty or non-numeric cell
             // makes int.Parse throw here.
-            foreach (var exam in productAddObj.ToList().OrderBy(p => int.Parse((p.transform.GetChild(4)).GetComponentInChildren<TMP_Text>().text)).ToList())
+            foreach (var row in productAddObj.ToList().OrderBy(p => int.Parse((p.transform.GetChild(4)).GetComponentInChildren<TMP_Text>().text)).ToList())
             {
-                TempproductAddObj.Add(exam);
+                TempproductAddObj.Add(row);
             }
 
         }
         else if (SortBy.value == 4)
         {
 
-            foreach (var exam in productAddObj.ToList().OrderByDescending(p => int.Parse((p.transform.GetChild(4)).GetComponentInChildren<TMP_Text>().text)).ToList())
+            foreach (var row in productAddObj.ToList().OrderByDescending(p => int.Parse((p.transform.GetChild(4)).GetComponentInChildren<TMP_Text>().text)).ToList())
             {
-                TempproductAddObj.Add(exam);
+                TempproductAddObj.Add(row);
             }
 
         }
@@ -658,7 +658,7 @@ public class AdminProductListView : MonoBehaviour
             // appended in sorted order, so their sibling order matches the sort.
             productAddObj.Clear();
             totalQty = 0;
-            int index2 = 0;
+            int toggle = 0;
             for (int i = 0; i < TempproductAddObj.Count; i++)
             {
 
@@ -668,15 +668,15 @@ public class AdminProductListView : MonoBehaviour
                 {
                     listItemsDefault = Instantiate(listItems, listitemsContent.transform) as GameObject;
                     listItemsDefault.transform.localScale = new Vector3(1f, 1f, 1f);
-                    if (index2 == 0)
+                    if (toggle == 0)
                     {
                         listItemsDefault.transform.GetChild(1).GetComponentInChildren<Image>().enabled = false;
-                        index2 = 1;
+                        toggle = 1;
                     }
                     else
                     {
                         listItemsDefault.transform.GetChild(1).GetComponentInChildren<Image>().enabled = true;
-                        index2 = 0;
+                        toggle = 0;
                     }
                     listItemsDefault.transform.GetChild(2).GetComponentInChildren<TMP_Text>().text = TempproductAddObj[i].transform.GetChild(2).GetComponentInChildren<TMP_Text>().text;
                     listItemsDefault.transform.GetChild(3).GetComponentInChildren<TMP_Text>().text = TempproductAddObj[i].transform.GetChild(3).GetComponentInChildren<TMP_Text>().text;
@@ -762,7 +762,7 @@ public class AdminProductListView : MonoBehaviour
         }
 
         totalQty = 0;
-        int index = 0;
+        int toggle = 0;
         // Filters the rows already built, by showing or hiding them. Nothing is reloaded or
         // destroyed. The brand name (child 2) is tried before the generic name (child 3), and a
         // row counts once even if both match.
@@ -781,15 +781,15 @@ public class AdminProductListView : MonoBehaviour
                     // must hold whole numbers or int.Parse throws.
                     if ((int.Parse(productAddObj[i].transform.GetChild(4).GetComponentInChildren<TMP_Text>().text) - int.Parse(productAddObj[i].transform.GetChild(8).GetComponentInChildren<TMP_Text>().text)) <= 0)
                     {
-                        if (index == 0)
+                        if (toggle == 0)
                         {
                             productAddObj[i].transform.GetChild(1).GetComponentInChildren<Image>().enabled = false;
-                            index = 1;
+                            toggle = 1;
                         }
                         else
                         {
                             productAddObj[i].transform.GetChild(1).GetComponentInChildren<Image>().enabled = true;
-                            index = 0;
+                            toggle = 0;
                         }
                         productAddObj[i].SetActive(true);
                         // Adds the received quantity, not the remaining count, matching
@@ -811,15 +811,15 @@ public class AdminProductListView : MonoBehaviour
                     }
                     else
                     {
-                        if (index == 0)
+                        if (toggle == 0)
                         {
                             productAddObj[i].transform.GetChild(1).GetComponentInChildren<Image>().enabled = false;
-                            index = 1;
+                            toggle = 1;
                         }
                         else
                         {
                             productAddObj[i].transform.GetChild(1).GetComponentInChildren<Image>().enabled = true;
-                            index = 0;
+                            toggle = 0;
                         }
                         productAddObj[i].SetActive(true);
                         totalQty = int.Parse(productAddObj[i].transform.GetChild(4).GetComponentInChildren<TMP_Text>().text) + totalQty;
@@ -835,15 +835,15 @@ public class AdminProductListView : MonoBehaviour
                 {
                     if ((int.Parse(productAddObj[i].transform.GetChild(4).GetComponentInChildren<TMP_Text>().text) - int.Parse(productAddObj[i].transform.GetChild(8).GetComponentInChildren<TMP_Text>().text)) <= 0)
                     {
-                        if (index == 0)
+                        if (toggle == 0)
                         {
                             productAddObj[i].transform.GetChild(1).GetComponentInChildren<Image>().enabled = false;
-                            index = 1;
+                            toggle = 1;
                         }
                         else
                         {
                             productAddObj[i].transform.GetChild(1).GetComponentInChildren<Image>().enabled = true;
-                            index = 0;
+                            toggle = 0;
                         }
                         productAddObj[i].SetActive(true);
                         totalQty = int.Parse(productAddObj[i].transform.GetChild(4).GetComponentInChildren<TMP_Text>().text) + totalQty;
@@ -863,15 +863,15 @@ public class AdminProductListView : MonoBehaviour
                     }
                     else
                     {
-                        if (index == 0)
+                        if (toggle == 0)
                         {
                             productAddObj[i].transform.GetChild(1).GetComponentInChildren<Image>().enabled = false;
-                            index = 1;
+                            toggle = 1;
                         }
                         else
                         {
                             productAddObj[i].transform.GetChild(1).GetComponentInChildren<Image>().enabled = true;
-                            index = 0;
+                            toggle = 0;
                         }
                         productAddObj[i].SetActive(true);
                         totalQty = int.Parse(productAddObj[i].transform.GetChild(4).GetComponentInChildren<TMP_Text>().text) + totalQty;

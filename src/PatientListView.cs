@@ -130,7 +130,7 @@ public class PatientListView : MonoBehaviour
         {   // while searchad obj( which contain default ) name doesnt match with text typed hide or display the object with matching name
             // Set to "yes" once a field has matched, so the later checks cannot hide the row
             // again.
-            string tr = ""; // tr can check whether the object are shwon already or not to avoid displayed;
+            string shown = ""; // shown can check whether the object are shwon already or not to avoid displayed;
             
             
             // Length check first, because Substring would throw when the field is shorter than the
@@ -141,7 +141,7 @@ public class PatientListView : MonoBehaviour
                 if(PatientSearch_Text.text.ToLower() == s.ToLower())
                 {   
                     PatientSearchAddObj[j].SetActive(true);
-                    tr = "yes";
+                    shown = "yes";
 
                 }
                 else
@@ -156,7 +156,7 @@ public class PatientListView : MonoBehaviour
             }
 
             //check patient number
-            if(tr != "yes")
+            if(shown != "yes")
             {
                 if((PatientSearchAddObj[j].transform.GetChild(2).GetComponentInChildren<TMP_Text>().text.Length >= PatientSearch_Text.text.Length))
                 {
@@ -167,7 +167,7 @@ public class PatientListView : MonoBehaviour
                     {   
                         Debug.Log("mudium");
                         PatientSearchAddObj[j].SetActive(true);
-                        tr = "yes";
+                        shown = "yes";
 
                     }
                     else
@@ -183,7 +183,7 @@ public class PatientListView : MonoBehaviour
 
             }
 
-            if(tr != "yes")
+            if(shown != "yes")
             {
                 if((PatientSearchAddObj[j].transform.GetChild(3).GetComponentInChildren<TMP_Text>().text.Length >= PatientSearch_Text.text.Length))
                 {

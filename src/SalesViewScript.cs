@@ -208,8 +208,7 @@ public class SalesViewScript : MonoBehaviour
         }
 
         int j = 0;
-        float Uc;
-        Uc = 0;
+        float salesTotal = 0;
         profitNum = 0;
 
         if (PatientItemAddObj.Count == 0)
@@ -235,8 +234,8 @@ public class SalesViewScript : MonoBehaviour
                     PatientDetailItemDefault.transform.GetChild(4).GetComponentInChildren<TMP_Text>().text = Bills_Details2[i].TotalAmount.ToString();
                     PatientDetailItemDefault.transform.GetChild(5).GetComponentInChildren<TMP_Text>().text = Bills_Details2[i].PaymentType.ToString();
                     PatientDetailItemDefault.transform.GetChild(11).GetComponentInChildren<TMP_Text>().text = Bills_Details2[i].BillDate.ToString();
-                    Uc = Uc + Bills_Details2[i].TotalAmount;
-                    totalamount_text.text = Uc.ToString();
+                    salesTotal = salesTotal + Bills_Details2[i].TotalAmount;
+                    totalamount_text.text = salesTotal.ToString();
 
                     Patient_Meds_Details2 = FetchBillsMeds(Bills_Details2[i].BillId);
                     for (int l = 0; l < Patient_Meds_Details2.Count; l++)
@@ -310,23 +309,22 @@ public class SalesViewScript : MonoBehaviour
                 }
             }
         }
-        totalamount_text.text = Uc.ToString();
+        totalamount_text.text = salesTotal.ToString();
         profitText.text = profitNum.ToString();
     }
 
     /// <summary>
-    /// qa 0 lists bills between the two picked date texts, and 1 lists them from the first of the
+    /// period 0 lists bills between the two picked date texts, and 1 lists them from the first of the
     /// current month to today. Any other value lists the whole previous month.
     /// </summary>
-    public void specificDate(int qa)
+    public void specificDate(int period)
     {
         //assign Sales date
 
         saleDate.text = "Sales Date :" + SpecificDate_text.text;
         Debug.Log("SaleDate: " + saleDate.text);
         int j = 0;
-        float Uc;
-        Uc = 0;
+        float salesTotal = 0;
         profitNum = 0;
 
         //Reset our local data
@@ -361,7 +359,7 @@ public class SalesViewScript : MonoBehaviour
             localTime = localTime.ToLocalTime();
             yearText = localTime.ToString("yyyy");
 
-            if (qa == 0)
+            if (period == 0)
             {
                 //get selected date 
                 dayText = SpecificDate_text.text.Substring(8, 2).ToUpper();
@@ -378,7 +376,7 @@ public class SalesViewScript : MonoBehaviour
                 // layout to compare correctly.
                 Bills_Details2 = FetchBills(SpecificDatetime, ToSpecificDate_text.text);
             }
-            else if (qa == 1)
+            else if (period == 1)
             {
                 
                 DateTime currentDate12 = DateTime.Now;
@@ -429,8 +427,8 @@ public class SalesViewScript : MonoBehaviour
                     PatientDetailItemDefault.transform.GetChild(4).GetComponentInChildren<TMP_Text>().text = Bills_Details2[i].TotalAmount.ToString();
                     PatientDetailItemDefault.transform.GetChild(5).GetComponentInChildren<TMP_Text>().text = Bills_Details2[i].PaymentType.ToString();
                     PatientDetailItemDefault.transform.GetChild(11).GetComponentInChildren<TMP_Text>().text = Bills_Details2[i].BillDate.ToString();
-                    Uc = Uc + Bills_Details2[i].TotalAmount;
-                    totalamount_text.text = Uc.ToString();
+                    salesTotal = salesTotal + Bills_Details2[i].TotalAmount;
+                    totalamount_text.text = salesTotal.ToString();
 
                     Patient_Meds_Details2 = FetchBillsMeds(Bills_Details2[i].BillId);
                     for (int l = 0; l < Patient_Meds_Details2.Count; l++)
@@ -489,7 +487,7 @@ public class SalesViewScript : MonoBehaviour
                 }
             }
         }
-        totalamount_text.text = Uc.ToString();
+        totalamount_text.text = salesTotal.ToString();
         profitText.text = profitNum.ToString();
     }
 

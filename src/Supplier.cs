@@ -30,7 +30,7 @@ public class SupplierData
     /// The id comes second in the parameter order but third in the field order, so mind the order
     /// when calling positionally.
     /// </summary>
-    public SupplierData(string supplier_Name1,int id1, string Inv_no, string Sup_Rece_Date, string Inv_date, string Inv_amount, string Sup_Payment, List<Item_details> item_hey)
+    public SupplierData(string supplier_Name1,int id1, string Inv_no, string Sup_Rece_Date, string Inv_date, string Inv_amount, string Sup_Payment, List<Item_details> item_detail1)
     {
         supplier_Name          = supplier_Name1;
         id = id1;
@@ -41,7 +41,7 @@ public class SupplierData
         supp_payment           = Sup_Payment;
         // Stores the caller's list reference, so later changes made through either reference show
         // in both.
-        item_detail            = item_hey;
+        item_detail            = item_detail1;
         
     }
 }

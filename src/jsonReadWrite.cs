@@ -28,7 +28,7 @@ public class jsonReadWrite : MonoBehaviour
     public GameObject ShowItemViews;
     public GameObject EdititemView;
     private GameObject listItemsDefault;
-    private List<GameObject> leader11 = new List<GameObject>();
+    private List<GameObject> itemAddObj = new List<GameObject>();
 
 
     public void SaveToJson()
@@ -56,9 +56,9 @@ public class jsonReadWrite : MonoBehaviour
     public void LoadFromJson()
     {
         // Removes rows from the previous load so reopening the list does not duplicate them.
-        for (int cx = 0; cx < leader11.Count; cx++)
+        for (int cx = 0; cx < itemAddObj.Count; cx++)
         {
-            Destroy(leader11[cx]);
+            Destroy(itemAddObj[cx]);
         }
 
         // Reads every id from 1 to the stored counter, so each one needs a file.
@@ -81,7 +81,7 @@ public class jsonReadWrite : MonoBehaviour
             int indexNumber = x;
             listItemsDefault.transform.GetChild(2).GetComponent<Button>().onClick.AddListener(() => EditButton(indexNumber));
 
-            leader11.Add(listItemsDefault);
+            itemAddObj.Add(listItemsDefault);
 
 
         }
