@@ -529,25 +529,25 @@ public class JsonToSqlite : MonoBehaviour
     /// <summary>
     /// The value is returned unchanged, because an int cannot be null.
     /// </summary>
-    int nullcheckerInt(int str)
+    int nullcheckerInt(int value)
     {
-        return str;
+        return value;
     }
 
-    float nullcheckerfloat(float str)
+    float nullcheckerfloat(float value)
     {
 
         
         // JsonUtility leaves missing numbers at 0. NaN is mapped to 0 as well, so REAL columns
         // never receive NaN.
-        if (float.IsNaN(str))
+        if (float.IsNaN(value))
         {
-            str = 0;
+            value = 0;
         }
 
 
 
-        return str;
+        return value;
     }
 
 

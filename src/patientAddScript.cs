@@ -155,13 +155,12 @@ public class patientAddScript : MonoBehaviour
         }
 
 
-        // The variable names do not match their contents: byear holds the day and bc holds the
-        // year. The result is yyyy-MM-dd, which save_but requires.
-        string bc, bda, byear;
-        byear = DateTime.UtcNow.ToLocalTime().ToString("dd");
-        bda = DateTime.UtcNow.ToLocalTime().ToString("MM");
-        bc = DateTime.UtcNow.ToLocalTime().ToString("yyyy");
-        Bill_Date_Text.text = bc + "-" + bda + "-" + byear;
+        // The result is yyyy-MM-dd, which save_but requires.
+        string year, month, day;
+        day = DateTime.UtcNow.ToLocalTime().ToString("dd");
+        month = DateTime.UtcNow.ToLocalTime().ToString("MM");
+        year = DateTime.UtcNow.ToLocalTime().ToString("yyyy");
+        Bill_Date_Text.text = year + "-" + month + "-" + day;
 
         Bill_No_Text.text = PlayerPrefs.GetInt("BillNo").ToString();
         NewOldPAtient_Text.text = "Old Patient";
@@ -1076,12 +1075,12 @@ public class patientAddScript : MonoBehaviour
                 }
 
 
-                string bc, bda, byear, ifString;
-                byear = DateTime.UtcNow.ToLocalTime().ToString("dd");
-                bda = DateTime.UtcNow.ToLocalTime().ToString("MM");
-                bc = DateTime.UtcNow.ToLocalTime().ToString("yyyy");
+                string year, month, day, addedDate;
+                day = DateTime.UtcNow.ToLocalTime().ToString("dd");
+                month = DateTime.UtcNow.ToLocalTime().ToString("MM");
+                year = DateTime.UtcNow.ToLocalTime().ToString("yyyy");
                 // This gives yyyyMMdd with no separators and is used as the patient's AddedDate.
-                ifString = bc + bda + byear;
+                addedDate = year + month + day;
 
                 if (PlayerPrefs.GetInt("PrintOn") == 1)
                 {
@@ -1113,7 +1112,7 @@ public class patientAddScript : MonoBehaviour
                         else
                         {
                             _BillData.Add(new bill_Details(Bill_No_Text.text, Bill_Date_Text.text, float.Parse(Total_rate.text), float.Parse(Discount_Text.text), totalDiscountAmount, PlayerPrefs.GetString("DiscountType"), Payment_Type_Text.text, TotaltaxBill, doctorName.text, Clinic_Name.text, _Temp_Med_Data));
-                            _PatientData.Add(new PatientsData(Patient_Name_Text.text, Patient_No_Text.text, ifString, Phone_No_Text.text, PatientAddress_text.text, Age_text.text, _BillData));
+                            _PatientData.Add(new PatientsData(Patient_Name_Text.text, Patient_No_Text.text, addedDate, Phone_No_Text.text, PatientAddress_text.text, Age_text.text, _BillData));
                             ImportPatientDataIntoDatabase1(_PatientData);
                         }
                         // The bill number advances only after a successful save, and the scene
@@ -1156,7 +1155,7 @@ public class patientAddScript : MonoBehaviour
                         float new_discount = 0;
                         float.TryParse(Discount_Text.text, out new_discount);
                         _BillData.Add(new bill_Details(Bill_No_Text.text, Bill_Date_Text.text, total_rate, new_discount, totalDiscountAmount, PlayerPrefs.GetString("DiscountType"), Payment_Type_Text.text, TotaltaxBill, doctorName.text, Clinic_Name.text, _Temp_Med_Data));
-                        _PatientData.Add(new PatientsData(Patient_Name_Text.text, Patient_No_Text.text, ifString, Phone_No_Text.text, PatientAddress_text.text, Age_text.text, _BillData));
+                        _PatientData.Add(new PatientsData(Patient_Name_Text.text, Patient_No_Text.text, addedDate, Phone_No_Text.text, PatientAddress_text.text, Age_text.text, _BillData));
                         ImportPatientDataIntoDatabase1(_PatientData);
                     }
                     PlayerPrefs.SetInt("BillNo", PlayerPrefs.GetInt("BillNo") + 1);
@@ -1626,21 +1625,21 @@ public class patientAddScript : MonoBehaviour
         return str;
     }
 
-    private int nullcheckerInt(int str)
+    private int nullcheckerInt(int value)
     {
-        return str;
+        return value;
     }
 
     /// <summary>
     /// NaN is stored as 0. Infinities pass through unchanged.
     /// </summary>
-    private float nullcheckerfloat(float str)
+    private float nullcheckerfloat(float value)
     {
-        if (float.IsNaN(str))
+        if (float.IsNaN(value))
         {
-            str = 0;
+            value = 0;
         }
-        return str;
+        return value;
     }
 
 

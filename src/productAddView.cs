@@ -1093,16 +1093,16 @@ try
     return temp;
 }
 
-private int nullcheckerInt(int str){
-        return str;
+private int nullcheckerInt(int value){
+        return value;
     }
 
-    private float nullcheckerfloat(float str){
+    private float nullcheckerfloat(float value){
         // NaN is stored as 0. Infinity passes through unchanged.
-        if(float.IsNaN(str)){
-            str = 0;
+        if(float.IsNaN(value)){
+            value = 0;
         }
 
-        return str;
+        return value;
     }
 }
