@@ -177,7 +177,7 @@ public class AdminProductListView : MonoBehaviour
 
             // This per-iteration copy is the entry the edit and delete buttons are wired to.
             int entry = i;
-            listItemsDefault = Instantiate(listItems, listitemsContent.transform) as GameObject;
+            listItemsDefault = Instantiate(listItems, listitemsContent.transform);
             listItemsDefault.transform.localScale = new Vector3(1f, 1f, 1f);
             listItemsDefault.transform.GetChild(2).GetComponentInChildren<TMP_Text>().text = Supplier_Details1[i].Medicene_Name;
             listItemsDefault.transform.GetChild(3).GetComponentInChildren<TMP_Text>().text = Supplier_Details1[i].GenericName;
@@ -603,9 +603,9 @@ public class AdminProductListView : MonoBehaviour
 
             Debug.Log("Unda ");
             // Names are compared in lower case, so case does not affect the order.
-            foreach (var row in productAddObj.ToList().OrderBy(p => (p.transform.GetChild(2)).GetComponentInChildren<TMP_Text>().text.ToLower()).ToList())
+            foreach (var row in productAddObj.OrderBy(p => p.transform.GetChild(2).GetComponentInChildren<TMP_Text>().text.ToLower()).ToList())
             {
-                Debug.Log("Unda " + (row.transform.GetChild(2)).GetComponentInChildren<TMP_Text>().text);
+                Debug.Log("Unda " + row.transform.GetChild(2).GetComponentInChildren<TMP_Text>().text);
                 TempproductAddObj.Add(row);
             }
 
@@ -613,7 +613,7 @@ public class AdminProductListView : MonoBehaviour
         else if (SortBy.value == 2)
         {
 
-            foreach (var row in productAddObj.ToList().OrderByDescending(p => (p.transform.GetChild(2)).GetComponentInChildren<TMP_Text>().text.ToLower()).ToList())
+            foreach (var row in productAddObj.OrderByDescending(p => p.transform.GetChild(2).GetComponentInChildren<TMP_Text>().text.ToLower()).ToList())
             {
                 TempproductAddObj.Add(row);
             }
@@ -624,7 +624,7 @@ public class AdminProductListView : MonoBehaviour
 
             // Quantity order parses the displayed received quantity. An empty or non-numeric cell
             // makes int.Parse throw here.
-            foreach (var row in productAddObj.ToList().OrderBy(p => int.Parse((p.transform.GetChild(4)).GetComponentInChildren<TMP_Text>().text)).ToList())
+            foreach (var row in productAddObj.OrderBy(p => int.Parse(p.transform.GetChild(4).GetComponentInChildren<TMP_Text>().text)).ToList())
             {
                 TempproductAddObj.Add(row);
             }
@@ -633,7 +633,7 @@ public class AdminProductListView : MonoBehaviour
         else if (SortBy.value == 4)
         {
 
-            foreach (var row in productAddObj.ToList().OrderByDescending(p => int.Parse((p.transform.GetChild(4)).GetComponentInChildren<TMP_Text>().text)).ToList())
+            foreach (var row in productAddObj.OrderByDescending(p => int.Parse(p.transform.GetChild(4).GetComponentInChildren<TMP_Text>().text)).ToList())
             {
                 TempproductAddObj.Add(row);
             }
@@ -666,7 +666,7 @@ public class AdminProductListView : MonoBehaviour
                 // in an earlier frame are skipped.
                 if (TempproductAddObj[i].gameObject != null)
                 {
-                    listItemsDefault = Instantiate(listItems, listitemsContent.transform) as GameObject;
+                    listItemsDefault = Instantiate(listItems, listitemsContent.transform);
                     listItemsDefault.transform.localScale = new Vector3(1f, 1f, 1f);
                     if (toggle == 0)
                     {

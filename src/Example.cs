@@ -237,7 +237,7 @@ public class Example : MonoBehaviour
     private static string RemoveRichTextDynamicTag(string input, string tag)
     {
         int index = -1;
-        for (;;)
+        while (true)
         {
             index = input.IndexOf("<" + tag + "=");
             if (index == -1)
@@ -254,24 +254,24 @@ public class Example : MonoBehaviour
                 break;
             }
         }
-        input = Example.RemoveRichTextTag(input, tag, false);
+        input = RemoveRichTextTag(input, tag, false);
         return input;
     }
 
     private static string RemoveRichTextTag(string input, string tag, bool isStart = true)
     {
-        for (;;)
+        while (true)
         {
             int num = input.IndexOf(isStart ? ("<" + tag + ">") : ("</" + tag + ">"));
             if (num == -1)
             {
                 break;
             }
-            input = input.Remove(num, 2 + tag.Length + (!isStart).GetHashCode());
+            input = input.Remove(num, 2 + tag.Length + (isStart ? 0 : 1));
         }
         if (isStart)
         {
-            input = Example.RemoveRichTextTag(input, tag, false);
+            input = RemoveRichTextTag(input, tag, false);
         }
         return input;
     }

@@ -91,7 +91,7 @@ public class PrintingManager : MonoBehaviour
             phrase.Add(c);
             phrase.Add(new Chunk("QUANTITY     RATE", fonttoUse));
 
-            (p).Add(phrase);
+            p.Add(phrase);
             document.Add(p);
 
             n1 = new Paragraph(string.Format($"----------------------------------------------------------"));
@@ -113,7 +113,7 @@ public class PrintingManager : MonoBehaviour
                 // total rather than a unit rate.
                 amt += details[i].P_Amount;
 
-                (p1).Add(phrase1);
+                p1.Add(phrase1);
 
                 document.Add(p1);
             }
@@ -127,7 +127,7 @@ public class PrintingManager : MonoBehaviour
             phrase2.Add(c2);
             phrase2.Add(new Chunk(string.Format($"Gross Amount       {amt} INR"), fonttoUse));
 
-            (p2).Add(phrase2);
+            p2.Add(phrase2);
 
             document.Add(p2);
 
@@ -148,7 +148,7 @@ public class PrintingManager : MonoBehaviour
             phrase3.Add(c3);
             phrase3.Add(new Chunk(string.Format($"Discount        {disc} INR"), fonttoUse));
 
-            (p3).Add(phrase3);
+            p3.Add(phrase3);
 
             document.Add(p3);
 
@@ -165,7 +165,7 @@ public class PrintingManager : MonoBehaviour
                 phrase4.Add(c3);
                 phrase4.Add(new Chunk(string.Format($"GST/Tax        {gst} INR"), fonttoUse));
 
-                (p4).Add(phrase4);
+                p4.Add(phrase4);
 
                 document.Add(p4);
             }
@@ -179,7 +179,7 @@ public class PrintingManager : MonoBehaviour
             phrase5.Add(c3);
             phrase5.Add(new Chunk(string.Format($"Net Amount         {totalAmount} INR"), fonttoUse));
 
-            (p5).Add(phrase5);
+            p5.Add(phrase5);
 
             document.Add(p5);
 
@@ -259,7 +259,7 @@ public class PrintingManager : MonoBehaviour
             phrase.Add(new Chunk("PRODUCT NAME", fonttoUse));
             phrase.Add(c);
             phrase.Add(new Chunk("QUANTITY     RATE", fonttoUse));
-            (p).Add(phrase);
+            p.Add(phrase);
             document.Add(p);
 
             n1 = new Paragraph(string.Format($"----------------------------------------------------------"));
@@ -278,7 +278,7 @@ public class PrintingManager : MonoBehaviour
                 phrase1.Add(new Chunk(string.Format($"x {details[i].P_Quantity}                    {details[i].P_Amount}"), fonttoUse));
                 amt += details[i].P_Amount;
 
-                (p1).Add(phrase1);
+                p1.Add(phrase1);
 
                 document.Add(p1);
             }
@@ -293,7 +293,7 @@ public class PrintingManager : MonoBehaviour
             phrase2.Add(c2);
             phrase2.Add(new Chunk(string.Format($"Gross Amount       {amt} INR"), fonttoUse));
 
-            (p2).Add(phrase2);
+            p2.Add(phrase2);
 
             document.Add(p2);
 
@@ -309,7 +309,7 @@ public class PrintingManager : MonoBehaviour
             phrase3.Add(c3);
             phrase3.Add(new Chunk(string.Format($"Discount        {disc} INR"), fonttoUse));
 
-            (p3).Add(phrase3);
+            p3.Add(phrase3);
 
             document.Add(p3);
 
@@ -322,7 +322,7 @@ public class PrintingManager : MonoBehaviour
                 phrase4.Add(c3);
                 phrase4.Add(new Chunk(string.Format($"GST/Tax        {gst} INR"), fonttoUse));
 
-                (p4).Add(phrase4);
+                p4.Add(phrase4);
 
                 document.Add(p4);
             }
@@ -334,7 +334,7 @@ public class PrintingManager : MonoBehaviour
             phrase5.Add(c3);
             phrase5.Add(new Chunk(string.Format($"Net Amount         {totalAmount} INR"), fonttoUse));
 
-            (p5).Add(phrase5);
+            p5.Add(phrase5);
 
             document.Add(p5);
 
@@ -471,7 +471,7 @@ public class PrintingManager : MonoBehaviour
             var disc = System.Math.Round(discount, 2);
             phrase3.Add(c3);
             phrase3.Add(new Chunk(string.Format($"Discount        {disc} INR"), fonttoUse));
-            (p3).Add(phrase3);
+            p3.Add(phrase3);
             document.Add(p3);
 
             if (PlayerPrefs.GetInt("GSTInclude") == 0)
@@ -482,7 +482,7 @@ public class PrintingManager : MonoBehaviour
                 var gst = System.Math.Round(tax, 2);
                 phrase4.Add(c3);
                 phrase4.Add(new Chunk(string.Format($"GST/Tax        {gst} INR"), fonttoUse));
-                (p4).Add(phrase4);
+                p4.Add(phrase4);
                 document.Add(p4);
             }
 
@@ -493,7 +493,7 @@ public class PrintingManager : MonoBehaviour
             phrase5.Add(c3);
             // This invoice has no gross line. The bill amount prints totalAmount as given.
             phrase5.Add(new Chunk(string.Format($"Bill Amount         {totalAmount} INR"), fonttoUse));
-            (p5).Add(phrase5);
+            p5.Add(phrase5);
             document.Add(p5);
 
             // The clinic name is lower-cased in the closing line.

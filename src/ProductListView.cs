@@ -169,7 +169,7 @@ public class ProductListView : MonoBehaviour
 
                 // totalAmount sums every dated row before filtering, so it reflects all stock, not
                 // just the visible rows. Sold-out rows can add a negative amount.
-                totalAmount = totalAmount + (((float)totalq) * tabcost);
+                totalAmount = totalAmount + totalq * tabcost;
 
 
 
@@ -368,33 +368,33 @@ public class ProductListView : MonoBehaviour
         {
             Debug.Log("Unda ");
             // Name sorts compare lower-cased brand names, so case does not affect order.
-            foreach (var i in ((productAddObj.ToList()).OrderBy(p => p.transform.GetChild(2).GetComponentInChildren<TMP_Text>().text.ToLower())).ToList())
+            foreach (var row in productAddObj.OrderBy(p => p.transform.GetChild(2).GetComponentInChildren<TMP_Text>().text.ToLower()).ToList())
             {
-                Debug.Log("Unda " + i.transform.GetChild(2).GetComponentInChildren<TMP_Text>().text);
-                TempproductAddObj.Add(i);
+                Debug.Log("Unda " + row.transform.GetChild(2).GetComponentInChildren<TMP_Text>().text);
+                TempproductAddObj.Add(row);
             }
         }
         else if (SortBy.value == 2)
         {
-            foreach (var i in ((productAddObj.ToList()).OrderByDescending(p => p.transform.GetChild(2).GetComponentInChildren<TMP_Text>().text.ToLower())).ToList())
+            foreach (var row in productAddObj.OrderByDescending(p => p.transform.GetChild(2).GetComponentInChildren<TMP_Text>().text.ToLower()).ToList())
             {
-                TempproductAddObj.Add(i);
+                TempproductAddObj.Add(row);
             }
         }
         else if (SortBy.value == 3)
         {
             // Quantity sorts parse the displayed stock text, so every tracked row must show a
             // whole number in child 4.
-            foreach (var i in ((productAddObj.ToList()).OrderBy(p => Int32.Parse(p.transform.GetChild(4).GetComponentInChildren<TMP_Text>().text))).ToList())
+            foreach (var row in productAddObj.OrderBy(p => Int32.Parse(p.transform.GetChild(4).GetComponentInChildren<TMP_Text>().text)).ToList())
             {
-                TempproductAddObj.Add(i);
+                TempproductAddObj.Add(row);
             }
         }
         else if (SortBy.value == 4)
         {
-            foreach (var i in ((productAddObj.ToList()).OrderByDescending(p => Int32.Parse(p.transform.GetChild(4).GetComponentInChildren<TMP_Text>().text))).ToList())
+            foreach (var row in productAddObj.OrderByDescending(p => Int32.Parse(p.transform.GetChild(4).GetComponentInChildren<TMP_Text>().text)).ToList())
             {
-                TempproductAddObj.Add(i);
+                TempproductAddObj.Add(row);
             }
         }
         else

@@ -276,9 +276,7 @@ public class SalesViewScript : MonoBehaviour
                         string p_med_name = Patient_Meds_Details2[l].MedicineName;
                         string p_batch_no = Patient_Meds_Details2[l].BatchNo;
                         string p_hsn = Patient_Meds_Details2[l].HSN;
-                        // The cast truncates, so a quantity of 2.5 is printed as 2 while the
-                        // profit above uses 2.5.
-                        int p_quantity = (int)Patient_Meds_Details2[l].Quantity;
+                        int p_quantity = Patient_Meds_Details2[l].Quantity;
                         string p_quantit2 = p_quantity.ToString();
                         float p_amount = Patient_Meds_Details2[l].Amount;
                         float DiscountAmount1 = Patient_Meds_Details2[l].DiscountAmount1;
@@ -460,7 +458,7 @@ public class SalesViewScript : MonoBehaviour
                         string p_med_name = Patient_Meds_Details2[l].MedicineName;
                         string p_batch_no = Patient_Meds_Details2[l].BatchNo;
                         string p_hsn = Patient_Meds_Details2[l].HSN;
-                        int p_quantity = (int)Patient_Meds_Details2[l].Quantity;
+                        int p_quantity = Patient_Meds_Details2[l].Quantity;
                         string p_quantit2 = p_quantity.ToString();
                         float p_amount = Patient_Meds_Details2[l].Amount;
                         float DiscountAmount1 = Patient_Meds_Details2[l].DiscountAmount1;

@@ -40,7 +40,7 @@ public class jsonReadWrite : MonoBehaviour
 
         ShopData shopData = new ShopData()
         {
-            Id = (PlayerPrefs.GetInt("Id")),
+            Id = PlayerPrefs.GetInt("Id"),
             ItemName = itemName.text,
             Price = price.text
         };
@@ -126,7 +126,7 @@ public class jsonReadWrite : MonoBehaviour
 
         ShopData shopData = new ShopData()
         {
-            Id = (PlayerPrefs.GetInt("editId")),
+            Id = PlayerPrefs.GetInt("editId"),
             ItemName = editItemName.text,
             Price = editprice.text
         };
