@@ -106,15 +106,13 @@ public class AdminProductListView : MonoBehaviour
 
     void DropdownItemSelected(TMP_Dropdown drop)
     {
-        int index = drop.value;
-        expirySoon(index);
+        expirySoon(drop.value);
     }
     /// <summary>
     /// The dropdown argument is not used; sort() reads SortBy directly.
     /// </summary>
     void DropdownSortSelected(TMP_Dropdown drop)
     {
-        int value = drop.value;
         sort();
     }
     /// <summary>

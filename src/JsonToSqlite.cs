@@ -119,14 +119,12 @@ public class JsonToSqlite : MonoBehaviour
 
             Debug.Log("Database written");
         }
-        var dbUri = filepath;
-
         // The connection opened here only confirms the file can be opened. Callers open their own
         // connections from the returned path.
-        var conn = new SQLiteConnection(dbUri, SQLiteOpenFlags.Create | SQLiteOpenFlags.ReadWrite);
+        var conn = new SQLiteConnection(filepath, SQLiteOpenFlags.Create | SQLiteOpenFlags.ReadWrite);
         conn.Close();
-        Debug.Log("Final PATH: " + dbUri);
-        return dbUri;
+        Debug.Log("Final PATH: " + filepath);
+        return filepath;
         }
         
       

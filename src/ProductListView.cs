@@ -52,13 +52,11 @@ public class ProductListView : MonoBehaviour
 
     void DropdownItemSelected(TMP_Dropdown drop)
     {
-        int index = drop.value;
-        expirySoon(index);
+        expirySoon(drop.value);
     }
 
     void DropdownSortSelected(TMP_Dropdown drop)
     {
-        int index = drop.value;
         sort();
     }
 

@@ -575,8 +575,7 @@ public class SalesViewScript : MonoBehaviour
         Debug.Log("StartDate: " + startdate);
         Debug.Log("EndDate: " + enddate);
 
-        string stratingdate = startdate.ToString("yyyy-MM-dd");
-        string formattedDate = stratingdate;
+        string formattedDate = startdate.ToString("yyyy-MM-dd");
         Debug.Log("StartDate: " + formattedDate);
         // Both bounds are yyyy-MM-dd strings compared with BillDate by SQLite ordering, so
         // BillDate must use the same layout. If BillDate also carries a time, bills on the end day

@@ -28,7 +28,6 @@ public class UniformModifier : ProceduralImageModifier
 
     public override Vector4 CalculateRadius(Rect imageRect)
     {
-        float corner = radius;
-        return new Vector4(corner, corner, corner, corner);
+        return new Vector4(radius, radius, radius, radius);
     }
 }

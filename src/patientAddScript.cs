@@ -901,22 +901,19 @@ public class patientAddScript : MonoBehaviour
             // row. The amount removed by the discount is recorded per row in both cases.
             if (PlayerPrefs.GetString("DiscountType") == "IndividualStock")
             {
-                float total_rate1 = 0;
-                total_rate1 = total_rate;
+                float total_rate1 = total_rate;
                 total_rate = discountIndividualcalcReturn(total_rate, DiscountArrayNumber_Add[i]);
                 DiscountAmountArrayNumber_Add.Add(total_rate1 - total_rate);
             }
             else if (PlayerPrefs.GetString("DiscountType") == "NonIndividualStock")
             {
-                float total_rate1 = 0;
-                total_rate1 = total_rate;
+                float total_rate1 = total_rate;
                 total_rate = discountcalcReturn(TotalAmountArrayNumber_Add[i]);
                 DiscountAmountArrayNumber_Add.Add(total_rate1 - total_rate);
             }
             else
             {
-                float total_rate1 = 0;
-                total_rate1 = total_rate;
+                float total_rate1 = total_rate;
                 total_rate = discountcalcReturn(TotalAmountArrayNumber_Add[i]);
                 DiscountAmountArrayNumber_Add.Add(total_rate1 - total_rate);
             }
