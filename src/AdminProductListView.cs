@@ -265,9 +265,9 @@ public class AdminProductListView : MonoBehaviour
                 EditDeleteButtons(listItemsDefault, entry);
 
                 // Stock value uses the per-tablet cost from child 6, not the selling price. Text
-                // that is not a number leaves sp at 0, so the row adds nothing to the amount.
-                float sp = 0;
-                float.TryParse(listItemsDefault.transform.GetChild(6).GetComponentInChildren<TMP_Text>().text, out sp);
+                // that is not a number leaves tabcost at 0, so the row adds nothing to the amount.
+                float tabcost = 0;
+                float.TryParse(listItemsDefault.transform.GetChild(6).GetComponentInChildren<TMP_Text>().text, out tabcost);
                 if (DropSelection == "ViewAll")
                 {
                     // ViewAll keeps only rows with a usable expiry and remaining stock above 0.
@@ -294,7 +294,7 @@ public class AdminProductListView : MonoBehaviour
                         // Value equals remaining times cost. For example, (100 - 30) * 2.5 adds
                         // 175. Quantity, by contrast, adds the full received q, so the two totals
                         // count different amounts.
-                        totalAmount += ((q - Supplier_Details1[i].Sold_Tablet) * sp);
+                        totalAmount += ((q - Supplier_Details1[i].Sold_Tablet) * tabcost);
                         totalQty = q + totalQty;
                         totalqty_text.text = totalQty.ToString();
                         {
@@ -318,7 +318,7 @@ public class AdminProductListView : MonoBehaviour
                             listItemsDefault.transform.GetChild(1).GetComponentInChildren<Image>().enabled = true;
                             toggle = 0;
                         }
-                        totalAmount += ((q - Supplier_Details1[i].Sold_Tablet) * sp);
+                        totalAmount += ((q - Supplier_Details1[i].Sold_Tablet) * tabcost);
                         totalQty = q + totalQty;
                         totalqty_text.text = totalQty.ToString();
                         {
@@ -346,7 +346,7 @@ public class AdminProductListView : MonoBehaviour
                             listItemsDefault.transform.GetChild(1).GetComponentInChildren<Image>().enabled = true;
                             toggle = 0;
                         }
-                        totalAmount += ((q - Supplier_Details1[i].Sold_Tablet) * sp);
+                        totalAmount += ((q - Supplier_Details1[i].Sold_Tablet) * tabcost);
                         totalQty = q + totalQty;
                         totalqty_text.text = totalQty.ToString();
                         {
@@ -375,7 +375,7 @@ public class AdminProductListView : MonoBehaviour
                             listItemsDefault.transform.GetChild(1).GetComponentInChildren<Image>().enabled = true;
                             toggle = 0;
                         }
-                        totalAmount += ((q - Supplier_Details1[i].Sold_Tablet) * sp);
+                        totalAmount += ((q - Supplier_Details1[i].Sold_Tablet) * tabcost);
                         totalQty = q + totalQty;
                         totalqty_text.text = totalQty.ToString();
                         {
@@ -404,7 +404,7 @@ public class AdminProductListView : MonoBehaviour
                             listItemsDefault.transform.GetChild(1).GetComponentInChildren<Image>().enabled = true;
                             toggle = 0;
                         }
-                        totalAmount += ((q - Supplier_Details1[i].Sold_Tablet) * sp);
+                        totalAmount += ((q - Supplier_Details1[i].Sold_Tablet) * tabcost);
                         totalQty = q + totalQty;
                         totalqty_text.text = totalQty.ToString();
                         {
@@ -430,7 +430,7 @@ public class AdminProductListView : MonoBehaviour
                             listItemsDefault.transform.GetChild(1).GetComponentInChildren<Image>().enabled = true;
                             toggle = 0;
                         }
-                        totalAmount += ((q - Supplier_Details1[i].Sold_Tablet) * sp);
+                        totalAmount += ((q - Supplier_Details1[i].Sold_Tablet) * tabcost);
                         totalQty = q + totalQty;
                         totalqty_text.text = totalQty.ToString();
                         {
@@ -456,7 +456,7 @@ public class AdminProductListView : MonoBehaviour
                             listItemsDefault.transform.GetChild(1).GetComponentInChildren<Image>().enabled = true;
                             toggle = 0;
                         }
-                        totalAmount += ((q - Supplier_Details1[i].Sold_Tablet) * sp);
+                        totalAmount += ((q - Supplier_Details1[i].Sold_Tablet) * tabcost);
                         totalQty = q + totalQty;
                         totalqty_text.text = totalQty.ToString();
 

@@ -394,11 +394,11 @@ public class JsonToSqlite : MonoBehaviour
             // Bulk insert data
             foreach (Supplier_Json item in items.Items)
             {
-                // Add a new patient
-                int patientId = AddPatient(connection, item.supplier_Name, item.invoiceNo, item.Supplier_recei_date, item.invoice_date, item.invoice_Amount);
+                // Add the invoice
+                int patientId = AddSupplierInvoice(connection, item.supplier_Name, item.invoiceNo, item.Supplier_recei_date, item.invoice_date, item.invoice_Amount);
 
-                // Add the medicines for the patient
-                AddMedicinesForPatient(connection, patientId, item);
+                // Add the invoice's medicines
+                AddMedicinesForInvoice(connection, patientId, item);
             }
 
             // Commit the transaction
@@ -421,7 +421,7 @@ public class JsonToSqlite : MonoBehaviour
 
 
     /////
-    int AddPatient(SQLiteConnection connection, string su_name, string su_invoiceNo, string su_Supplier_recei_date, string su_invoice_date, string su_invoice_Amount)
+    int AddSupplierInvoice(SQLiteConnection connection, string su_name, string su_invoiceNo, string su_Supplier_recei_date, string su_invoice_date, string su_invoice_Amount)
     {
 
         connection.Insert(new SupplierData_Detail
@@ -442,13 +442,13 @@ public class JsonToSqlite : MonoBehaviour
         return id;
     }
 
-    void AddMedicinesForPatient(SQLiteConnection connection, int patientId, Supplier_Json Pa_medicines)
+    void AddMedicinesForInvoice(SQLiteConnection connection, int patientId, Supplier_Json invoice)
     {
         // The invoice's lines go in on the caller's connection, inside its transaction. A failure
         // is thrown on, so the caller rolls back the whole import.
         try
         {
-            foreach (Supplier_med_json item in Pa_medicines.item_detail)
+            foreach (Supplier_med_json item in invoice.item_detail)
             {
                 Debug.Log("Medicines added for Patient ID test");
                 string Medicene_Name = nullchecker(item.Medicene_Name);
@@ -865,7 +865,7 @@ public class SupplierData_Detail
 
 
     /// <summary>
-    /// The auto-incremented id is the value AddPatient reads back and stores as PatientId in
+    /// The auto-incremented id is the value AddSupplierInvoice reads back and stores as PatientId in
     /// SupplierData_Medicines_Detail.
     /// </summary>
     [PrimaryKey, AutoIncrement]

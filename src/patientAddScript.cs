@@ -436,15 +436,15 @@ public class patientAddScript : MonoBehaviour
                     {
                         QtyNum = Int32.Parse(_SupplierData[i].item_detail[j].Quantity);
                     }
-                    int g = QtyNum - _SupplierData[i].item_detail[j].Sold_Tablet;
-                    if (g >= 1)
+                    int remaining = QtyNum - _SupplierData[i].item_detail[j].Sold_Tablet;
+                    if (remaining >= 1)
                     {
                         DateTime parsedDate = DateTime.Parse(_SupplierData[i].item_detail[j].exDate);
                         var diffRes = Math.Round((parsedDate.Subtract(DateTime.Now)).TotalDays, 2);
 
                         if (diffRes > 0)
                         {
-                            MedAddObj1.Add((_SupplierData[i].item_detail[j].Medicene_Name).ToString() + "   (" + (_SupplierData[i].item_detail[j].GenericName).ToString() + ")  " + g);
+                            MedAddObj1.Add((_SupplierData[i].item_detail[j].Medicene_Name).ToString() + "   (" + (_SupplierData[i].item_detail[j].GenericName).ToString() + ")  " + remaining);
                             SupplierArrayNumber.Add(i);
                             MedArrayNumber.Add(j);
                             t1_Supplier = i;
@@ -463,8 +463,8 @@ public class patientAddScript : MonoBehaviour
                         {
                             QtyNum = Int32.Parse((_SupplierData[i].item_detail[j].Quantity).ToString());
                         }
-                        int g = QtyNum - _SupplierData[i].item_detail[j].Sold_Tablet;
-                        if (g >= 1)
+                        int remaining = QtyNum - _SupplierData[i].item_detail[j].Sold_Tablet;
+                        if (remaining >= 1)
                         {
                             DateTime parsedDate = DateTime.Parse(_SupplierData[i].item_detail[j].exDate);
                             double preday = parsedDate.Subtract(DateTime.Now).TotalDays;
@@ -473,7 +473,7 @@ public class patientAddScript : MonoBehaviour
 
                             if (diffRes > 0)
                             {
-                                MedAddObj1.Add((_SupplierData[i].item_detail[j].Medicene_Name).ToString() + "   (" + (_SupplierData[i].item_detail[j].GenericName).ToString() + ")  " + g);
+                                MedAddObj1.Add((_SupplierData[i].item_detail[j].Medicene_Name).ToString() + "   (" + (_SupplierData[i].item_detail[j].GenericName).ToString() + ")  " + remaining);
                                 SupplierArrayNumber.Add(i);
                                 MedArrayNumber.Add(j);
                             }
@@ -517,10 +517,10 @@ public class patientAddScript : MonoBehaviour
                 {
                     QtyNum = Int32.Parse(med_details[i].Quantity);
                 }
-                int g = QtyNum - med_details[i].Sold_Tablet;
-                if (g >= 1)
+                int remaining = QtyNum - med_details[i].Sold_Tablet;
+                if (remaining >= 1)
                 {
-                    MedAddObj1.Add((med_details[i].Medicene_Name).ToString() + "   (" + (med_details[i].GenericName).ToString() + ")  " + g);
+                    MedAddObj1.Add((med_details[i].Medicene_Name).ToString() + "   (" + (med_details[i].GenericName).ToString() + ")  " + remaining);
                     // The stock row's PatientId is stored as the first index. MedArrayNumber holds
                     // the position in med_details, and that position is what Editclick and AddBill
                     // use.
@@ -539,10 +539,10 @@ public class patientAddScript : MonoBehaviour
                     {
                         QtyNum = Int32.Parse((med_details[i].Quantity).ToString());
                     }
-                    int g = QtyNum - med_details[i].Sold_Tablet;
-                    if (g >= 1)
+                    int remaining = QtyNum - med_details[i].Sold_Tablet;
+                    if (remaining >= 1)
                     {
-                        MedAddObj1.Add((med_details[i].Medicene_Name).ToString() + "   (" + (med_details[i].GenericName).ToString() + ")  " + g);
+                        MedAddObj1.Add((med_details[i].Medicene_Name).ToString() + "   (" + (med_details[i].GenericName).ToString() + ")  " + remaining);
                         SupplierArrayNumber.Add(med_details[i].PatientId);
                         MedArrayNumber.Add(i);
                     }
@@ -1238,9 +1238,9 @@ public class patientAddScript : MonoBehaviour
         Debug.Log(string.Format("Medicine with ID {0} marked as sold out.", medicineId));
     }
 
-    public void PrintBillModel(int g)
+    public void PrintBillModel(int model)
     {
-        if (g == 0)
+        if (model == 0)
         {
             PlayerPrefs.SetString("PrintModel", "1");
             printm1Tick.SetActive(true);

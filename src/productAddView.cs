@@ -994,16 +994,17 @@ private string CreateAndPopulateSupplier_DatabaseWithTransaction(SupplierData it
         // Begin transaction manually
         _connection.BeginTransaction();
 
-        // Insert the patient and medicines within the transaction
-        int PatientId = AddPatient(_connection, items.supplier_Name, items.invoiceNo, items.Supplier_recei_date, items.invoice_date, items.invoice_Amount, items.supp_payment);
-        // AddPatient and AddMedicinesForPatient work on this connection, inside this transaction.
-        string temp1 = AddMedicinesForPatient(_connection, PatientId, items);
+        // Insert the invoice and its medicines within the transaction
+        int PatientId = AddSupplierInvoice(_connection, items.supplier_Name, items.invoiceNo, items.Supplier_recei_date, items.invoice_date, items.invoice_Amount, items.supp_payment);
+        // AddSupplierInvoice and AddMedicinesForInvoice work on this connection, inside this
+        // transaction.
+        string temp1 = AddMedicinesForInvoice(_connection, PatientId, items);
 
         // Commit the transaction if successful
         _connection.Commit();
         Debug.Log("Data inserted successfully using transactions.");
 
-        // A failure inside AddMedicinesForPatient is thrown on to the catch below, which rolls
+        // A failure inside AddMedicinesForInvoice is thrown on to the catch below, which rolls
         // back the invoice with its lines.
         if (temp1 == "SuccessDone")
             temp = "Success";
@@ -1026,7 +1027,7 @@ private string CreateAndPopulateSupplier_DatabaseWithTransaction(SupplierData it
     return temp;
 }
 
-private int AddPatient(SQLiteConnection _connection, string su_name, string su_invoiceNo, string su_Supplier_recei_date, string su_invoice_date, string su_invoice_Amount, string sup_payment_status)
+private int AddSupplierInvoice(SQLiteConnection _connection, string su_name, string su_invoiceNo, string su_Supplier_recei_date, string su_invoice_date, string su_invoice_Amount, string sup_payment_status)
 {
     // A null payment status is stored as "".
     sup_payment_status = nullchecker(sup_payment_status);
@@ -1039,12 +1040,12 @@ private int AddPatient(SQLiteConnection _connection, string su_name, string su_i
     return PatientId;
 }
 
-private string AddMedicinesForPatient(SQLiteConnection _connection, int patientId, SupplierData Pa_medicines)
+private string AddMedicinesForInvoice(SQLiteConnection _connection, int patientId, SupplierData invoice)
 {
     string temp = "";
 try
     {
-        foreach (var Medicine in Pa_medicines.item_detail)
+        foreach (var Medicine in invoice.item_detail)
         {   
             string medicene_Name,Quantity,Price,Mrp,BatchNo,HsnNo,exDate,entryDate,StripNo,BoxNo,TabletNo,FreeStrip,netCost,perTabCost,perTabSPrice,GenericName1,ManufactureName1;
             int Sold_Tablet;
