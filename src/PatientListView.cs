@@ -244,9 +244,9 @@ public class PatientListView : MonoBehaviour
             PatientBillItemDefault.transform.GetChild(1).GetComponentInChildren<TMP_Text>().text = Bills_Details2[c].BillNo;
             PatientBillItemDefault.transform.GetChild(3).GetComponentInChildren<TMP_Text>().text = Bills_Details2[c].BillDate;
 
-            string income = Bills_Details2[c].DiscountAmount.ToString();
-            Debug.Log("Unda" + income);
-            PatientBillItemDefault.transform.GetChild(5).GetComponentInChildren<TMP_Text>().text = income;
+            string discount = Bills_Details2[c].DiscountAmount.ToString();
+            Debug.Log("Unda" + discount);
+            PatientBillItemDefault.transform.GetChild(5).GetComponentInChildren<TMP_Text>().text = discount;
 
             PatientBillItemDefault.transform.GetChild(7).GetComponentInChildren<TMP_Text>().text = Bills_Details2[c].PaymentType;
             PatientBillItemDefault.transform.GetChild(9).GetComponentInChildren<TMP_Text>().text = Bills_Details2[c].TotalAmount.ToString();
@@ -332,13 +332,11 @@ public class PatientListView : MonoBehaviour
             medDetailDefaultSub.Remove(ob);
         }
 
-        string v = "bill " + Bills_Details2[x].BillId;
-        Debug.Log(v);
+        Debug.Log("bill " + Bills_Details2[x].BillId);
         
         Patient_Meds_Details3 = FetchBillsMeds(Bills_Details2[x].BillId);
 
-        string v1 = "No of bill " + Patient_Meds_Details3.Count;
-        Debug.Log(v1);
+        Debug.Log("No of bill " + Patient_Meds_Details3.Count);
 
         for(int i = 0; i < Patient_Meds_Details3.Count; i ++)
         {// display details in small popup

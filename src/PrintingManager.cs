@@ -157,7 +157,6 @@ public class PrintingManager : MonoBehaviour
             if (PlayerPrefs.GetInt("GSTInclude") == 0)
             {
                 Paragraph p4 = new Paragraph();
-                Chunk c4 = new Chunk(new VerticalPositionMark());
                 var phrase4 = new Phrase();
                 var gst = System.Math.Round(tax, 2);
                 // The tax line reuses the position mark from the discount line, so the tax text is
@@ -171,7 +170,6 @@ public class PrintingManager : MonoBehaviour
             }
 
             Paragraph p5 = new Paragraph();
-            Chunk c5 = new Chunk(new VerticalPositionMark());
             var phrase5 = new Phrase();
             // This also reuses the discount line's position mark to right-align the net amount.
             // The net amount prints totalAmount exactly as passed in, not the rounded parsed
@@ -316,7 +314,6 @@ public class PrintingManager : MonoBehaviour
             if (PlayerPrefs.GetInt("GSTInclude") == 0)
             {
                 Paragraph p4 = new Paragraph();
-                Chunk c4 = new Chunk(new VerticalPositionMark());
                 var phrase4 = new Phrase();
                 var gst = System.Math.Round(tax, 2);
                 phrase4.Add(c3);
@@ -328,7 +325,6 @@ public class PrintingManager : MonoBehaviour
             }
 
             Paragraph p5 = new Paragraph();
-            Chunk c5 = new Chunk(new VerticalPositionMark());
             var phrase5 = new Phrase();
 
             phrase5.Add(c3);
@@ -400,8 +396,6 @@ public class PrintingManager : MonoBehaviour
             document.Add(new Paragraph("\n"));
 
             // Date
-            Font dateFont = FontFactory.GetFont("Arial", 12);
-
             document.Add(new Paragraph("Date: " + DateTime.Now.ToString("dd MMMM yyyy")));
             if(docname != "")
             {
@@ -477,7 +471,6 @@ public class PrintingManager : MonoBehaviour
             if (PlayerPrefs.GetInt("GSTInclude") == 0)
             {
                 Paragraph p4 = new Paragraph();
-                Chunk c4 = new Chunk(new VerticalPositionMark());
                 var phrase4 = new Phrase();
                 var gst = System.Math.Round(tax, 2);
                 phrase4.Add(c3);
@@ -488,7 +481,6 @@ public class PrintingManager : MonoBehaviour
 
 
             Paragraph p5 = new Paragraph();
-            Chunk c5 = new Chunk(new VerticalPositionMark());
             var phrase5 = new Phrase();
             phrase5.Add(c3);
             // This invoice has no gross line. The bill amount prints totalAmount as given.
@@ -660,8 +652,6 @@ public class PrintingManager : MonoBehaviour
             document.Add(new Paragraph("\n"));
 
             // Date
-            Font dateFont = FontFactory.GetFont("Arial", 12);
-
             document.Add(new Paragraph("Date: " + DateTime.Now.ToString("dd MMMM yyyy")));
 
             document.Add(new Paragraph("\n"));
@@ -774,8 +764,6 @@ public class PrintingManager : MonoBehaviour
             document.Add(new Paragraph("\n"));
 
             // Date
-            Font dateFont = FontFactory.GetFont("Arial", 12);
-
             document.Add(new Paragraph("Date: " + DateTime.Now.ToString("dd MMMM yyyy")));
             document.Add(new Paragraph("\n"));
 

@@ -698,14 +698,14 @@ public class productAddView : MonoBehaviour
         saveBut.SetActive(false);
         savelog.SetActive(true);
 
-        // bbb is the index the new entry gets, so _SupplierData[bbb] is the one just added.
-        int bbb = _SupplierData.Count;
-        Debug.Log(bbb);
-        _SupplierData.Add(new SupplierData(supplierName.text,bbb,invoice_No_text.text,pay_received_date_text.text,invoice_date.text,invoice_Amount.text,Supp_PayStatus.text,_TempItemData));
+        // The new entry gets index newIndex, so _SupplierData[newIndex] is the one just added.
+        int newIndex = _SupplierData.Count;
+        Debug.Log(newIndex);
+        _SupplierData.Add(new SupplierData(supplierName.text,newIndex,invoice_No_text.text,pay_received_date_text.text,invoice_date.text,invoice_Amount.text,Supp_PayStatus.text,_TempItemData));
 
         // Drafts are cleared and the scene left only on "SuccessDone". On any other result the
         // draft stays on disk for a retry.
-        if(CreateAndPopulateSupplier_DatabaseWithTransaction(_SupplierData[bbb]) == "SuccessDone"){
+        if(CreateAndPopulateSupplier_DatabaseWithTransaction(_SupplierData[newIndex]) == "SuccessDone"){
             _TempItemData.Clear();
             FileHandler.SaveToJSON<Item_details>(_TempItemData, "TempProductAutoSave.json");
             _TempSupplierData.Clear();
@@ -747,7 +747,7 @@ public class productAddView : MonoBehaviour
             Destroy(DatabaseObject.gameObject);
             TempMedName.Remove(DatabaseObject);
         }
-        int mm = 0;
+        int rowCount = 0;
 
         // An empty name searches with the prefix "a", so the list still shows entries.
         if(ProductName_Text.text == ""){
@@ -766,7 +766,7 @@ public class productAddView : MonoBehaviour
                 
                 MedicinedropDownList.SetActive(true);
 
-                if(_TempDefautMedName1[i].Name.ToLower().Substring(0,ProductName_Text.text.ToLower().Length) == ProductName_Text.text.ToLower() && mm<50)
+                if(_TempDefautMedName1[i].Name.ToLower().Substring(0,ProductName_Text.text.ToLower().Length) == ProductName_Text.text.ToLower() && rowCount<50)
                 {
                     tempMednameDefault = Instantiate(listtempmedname, listtempmedContent.transform, false);
                     tempMednameDefault.transform.localScale= new Vector3(1,1,1);//setting scale to 1 for instantiated object
@@ -789,10 +789,10 @@ public class productAddView : MonoBehaviour
                     tempMednameDefault.transform.GetChild(2).GetComponentInChildren<TMP_Text>().text = _TempDefautMedName1[i].Manufacturer_Name;
                     // row is this entry's position in TempMedName, which clickMedicineAdd uses to
                     // read that row's texts back.
-                    int row = mm;
+                    int row = rowCount;
                     tempMednameDefault.transform.GetChild(1).GetComponent<Button>().onClick.AddListener(delegate { clickMedicineAdd(row); });
                     TempMedName.Add(tempMednameDefault);
-                    mm++;
+                    rowCount++;
                 }
             }
         }
@@ -835,7 +835,7 @@ public class productAddView : MonoBehaviour
             Destroy(DatabaseObject.gameObject);
             TempGenName.Remove(DatabaseObject);
         }
-        int mm = 0;
+        int rowCount = 0;
 
         if(genericName.text == ""){
             _TempDefautMedName1 = SearchFetchGenericName("a");
@@ -855,7 +855,7 @@ public class productAddView : MonoBehaviour
                 // ignoring case.
                 if(_TempDefautMedName1[i].Short_Composition1.ToLower().IndexOf(genericName.text.ToLower()) >= 0 || _TempDefautMedName1[i].Short_Composition2.ToLower().IndexOf(genericName.text.ToLower()) >= 0)
                 {
-                    if( mm<50)
+                    if( rowCount<50)
                     {
                         tempGenericnameDefault = Instantiate(listtempgenericname, listtempgenericContent.transform, false);
                         tempGenericnameDefault.transform.localScale= new Vector3(1,1,1);//setting scale to 1 for instantiated object
@@ -868,10 +868,10 @@ public class productAddView : MonoBehaviour
                         }else{
                             tempGenericnameDefault.transform.GetChild(0).GetComponentInChildren<TMP_Text>().text = _TempDefautMedName1[i].Short_Composition1 + "+" +_TempDefautMedName1[i].Short_Composition2;
                         }
-                        int row = mm;
+                        int row = rowCount;
                         tempGenericnameDefault.transform.GetChild(1).GetComponent<Button>().onClick.AddListener(delegate { clickGenericAdd(row); });
                         TempGenName.Add(tempGenericnameDefault);
-                        mm++;
+                        rowCount++;
                     }
             }
         }
