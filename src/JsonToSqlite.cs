@@ -865,8 +865,8 @@ public class SupplierData_Detail
 
 
     /// <summary>
-    /// The auto-incremented id is the value AddSupplierInvoice reads back and stores as PatientId in
-    /// SupplierData_Medicines_Detail.
+    /// The auto-incremented id is the value AddSupplierInvoice reads back and stores as PatientId
+    /// in SupplierData_Medicines_Detail.
     /// </summary>
     [PrimaryKey, AutoIncrement]
     public int id { get; set; }

@@ -312,8 +312,8 @@ public class SalesViewScript : MonoBehaviour
     }
 
     /// <summary>
-    /// period 0 lists bills between the two picked date texts, and 1 lists them from the first of the
-    /// current month to today. Any other value lists the whole previous month.
+    /// period 0 lists bills between the two picked date texts, and 1 lists them from the first of
+    /// the current month to today. Any other value lists the whole previous month.
     /// </summary>
     public void specificDate(int period)
     {

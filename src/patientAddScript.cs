@@ -577,8 +577,8 @@ public class patientAddScript : MonoBehaviour
                 PatientSearchItemDefault.transform.GetChild(10).GetComponentInChildren<TMP_Text>().text = Patients_Details1[i].Address;
 
                 int patientIndex = i;
-                // patientIndex is copied per iteration so each listener keeps its own index, rather than
-                // sharing the loop variable.
+                // patientIndex is copied per iteration so each listener keeps its own index, rather
+                // than sharing the loop variable.
                 PatientSearchItemDefault.transform.GetChild(8).GetComponent<Button>().onClick.AddListener(() => EditclickPatient(patientIndex));
                 PatientSearchAddObj.Add(PatientSearchItemDefault);
 
